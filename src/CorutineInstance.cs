@@ -130,6 +130,11 @@ public class CorutineInstance : MonoBehaviour {
     /// <param name="isRepeatDay">是否每日重複</param>
     public static void NotificationMessage(string message, DateTime newDate, bool isRepeatDay)
     {
+        UnityEngine.iOS.LocalNotification notification = new UnityEngine.iOS.LocalNotification();
+        notification.fireDate = newDate;
+        notification.alertBody = message;
+        if (isRepeatDay) notification.repeatInterval = UnityEngine.iOS.CalendarUnit.Day;
+        UnityEngine.iOS.NotificationServices.ScheduleLocalNotification(notification);
     }
 
     /// <summary>
@@ -137,6 +142,8 @@ public class CorutineInstance : MonoBehaviour {
     /// </summary>
     public static void CleanNotification()
     {
+        UnityEngine.iOS.NotificationServices.CancelAllLocalNotifications();
+        UnityEngine.iOS.NotificationServices.ClearLocalNotifications();
     }
 
     public static void CancelLocalNotification(string key)

@@ -383,7 +383,7 @@ public class GameMain : MonoBehaviour {
 		{
 			CorutineInstance.CleanNotification();
 			ushort[] noti = {15001,15002,15003};
-			CorutineInstance.NotificationMessage(DataTableManager.GetTableString(noti[UnityEngine.Random.Range(0,noti.Length)]),400);
+			CorutineInstance.NotificationMessage(DataTableManager.GetTableString(noti[UnityEngine.Random.Range(0,noti.Length)]),400,false);
 			print("-- OnApplicationPause --");
 			Save();
 		}

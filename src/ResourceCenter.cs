@@ -359,7 +359,7 @@ public class UpdateFileInfoList
 
 public class ResourceLoader 
 {
-    public const string DEFAULT_FTP_IP = "";
+    public static string DEFAULT_FTP_IP = "127.0.0.1";
 
     public const string FTP_HEAD = "http";
 
@@ -433,8 +433,8 @@ public class ResourceLoader
 
     protected IEnumerator DoDownloadFileServerList()
     {
-        string path =  "http://203.0.113.10/monsters/filehostlist.xml"; 
-        string update_info_path =  "http://203.0.113.10/monsters/update_info.xml"; 
+        string path =  FTP_HEAD + "://" + DEFAULT_FTP_IP + "/monsters/filehostlist.xml"; 
+        string update_info_path =  FTP_HEAD + "://" + DEFAULT_FTP_IP + "/monsters/update_info.xml"; 
         
 		string serverReceivedText = string.Empty;
 

@@ -1,0 +1,108 @@
+// Stand-in for Unity's engine (Camera, audio, Animator, Renderer, attributes), written for this project; not Unity's code.
+// No renderer and no sound device: these components only keep their state.
+using System;
+
+namespace UnityEngine
+{
+	public class Camera : Behaviour
+	{
+		[SerializeField] Rect m_Rect = new Rect(0, 0, 1, 1);
+		public float orthographicSize = 5f;
+
+		public Rect rect { get { return m_Rect; } set { m_Rect = value; } }
+		// Screen point = world point.
+		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
+		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
+
+		// The first enabled camera on an active object tagged "MainCamera", else the first enabled camera at all.
+		public static Camera main
+		{
+			get
+			{
+				Camera any = null;
+				foreach (GameObject g in Engine.objects)
+				{
+					if (g.destroyed || !g.activeInHierarchy) continue;
+					Camera c = g.GetComponent<Camera>();
+					if (c is null || !c.enabled) continue;
+					if (g.tag == "MainCamera") return c;
+					any ??= c;
+				}
+				return any;
+			}
+		}
+	}
+
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool loop;
+		public float volume = 1f;
+		bool playing;
+		double startedAt;
+
+		// Playing until Stop, or until a non-looping clip's length of game time has passed.
+		public bool isPlaying { get { return playing && (loop || clip is null || clip.length <= 0 || Time.exactTime - startedAt < clip.length); } }
+
+		public void Play() { playing = true; startedAt = Time.exactTime; }
+		public void Stop() { playing = false; }
+	}
+
+	public class Animator : Behaviour
+	{
+		// The state last passed to Play, and how many times Play was called.
+		public string lastPlayed { get; private set; }
+		public int playCount { get; private set; }
+
+		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
+		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
+		public void Play(string stateName, int layer, float normalizedTime) { lastPlayed = stateName; playCount++; }
+	}
+
+	public class Renderer : Component
+	{
+		[SerializeField] Material m_Material;
+		Material instance;
+
+		public Material sharedMaterial { get { return m_Material; } set { m_Material = value; instance = null; } }
+		// This renderer's own copy of its material, made on first use.
+		public Material material
+		{
+			get
+			{
+				if (instance is null) instance = m_Material is null ? new Material() : new Material(m_Material);
+				return instance;
+			}
+			set { m_Material = value; instance = value; }
+		}
+	}
+
+	public class MeshRenderer : Renderer { }
+
+	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
+	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
+	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
+
+	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
+	public sealed class RequireComponent : Attribute
+	{
+		public Type m_Type0, m_Type1, m_Type2;
+		public RequireComponent(Type requiredComponent) { m_Type0 = requiredComponent; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
+		public RequireComponent(Type requiredComponent, Type requiredComponent2, Type requiredComponent3) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public sealed class AddComponentMenu : Attribute
+	{
+		public AddComponentMenu(string menuName) { }
+		public AddComponentMenu(string menuName, int order) { }
+	}
+
+	[AttributeUsage(AttributeTargets.Field)]
+	public sealed class RangeAttribute : Attribute
+	{
+		public readonly float min, max;
+		public RangeAttribute(float min, float max) { this.min = min; this.max = max; }
+	}
+}
