@@ -1,5 +1,7 @@
 // Host: registers the scenes and prefabs, starts the game, runs the typed commands.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 using System.IO;
 using System.Reflection;
@@ -43,17 +45,22 @@ public static partial class HostGame
 		return sb.ToString();
 	}
 
+	// A path runs from a root object; "Name#2" is the second of same-named siblings.
 	public static GameObject Find(string path)
 	{
-		string[] p = path.Trim().Split('/', 2);
-		foreach (GameObject r in Engine.Roots)
+		Transform t = null;
+		foreach (string seg in path.Trim().Split('/', StringSplitOptions.RemoveEmptyEntries))
 		{
-			if (!r || r.name != p[0]) continue;
-			if (p.Length == 1) return r;
-			Transform c = r.transform.Find(p[1]);
-			if (c) return c.gameObject;
+			string[] s = seg.Split('#');
+			t = Children(t).Where(c => c.name == s[0]).Skip(s.Length > 1 ? int.Parse(s[1]) - 1 : 0).FirstOrDefault();
+			if (!t) return null;
 		}
-		return null;
+		return t ? t.gameObject : null;
+	}
+
+	static IEnumerable<Transform> Children(Transform t)
+	{
+		return t ? Enumerable.Range(0, t.childCount).Select(t.GetChild) : Engine.Roots.Where(r => r).Select(r => r.transform);
 	}
 
 	public static bool Active(string path)
@@ -197,7 +204,12 @@ public static partial class HostGame
 			sb.Append((string.IsNullOrEmpty(wd.method) ? "" : " (click)") + (string.IsNullOrEmpty(wd.pressMethod) ? "" : " (press)")
 				+ (string.IsNullOrEmpty(wd.changeMethod) ? "" : " (slide)"));
 		if (sb.Length > 0) Console.WriteLine(p + sb);
-		for (int i = 0; i < t.childCount; i++) Walk(t.GetChild(i), p + "/" + t.GetChild(i).name);
+		for (int i = 0; i < t.childCount; i++)
+		{
+			string n = t.GetChild(i).name;
+			int k = Children(t).Take(i).Count(c => c.name == n);
+			Walk(t.GetChild(i), p + "/" + n + (k > 0 ? "#" + (k + 1) : ""));
+		}
 	}
 
 	sealed class Tee : TextWriter

@@ -308,7 +308,7 @@ public class UI_Pocket : MonoBehaviour
             {
                 if (!_slots[n].iUnit.IsSellable)
                     continue;
-                if (value)
+                if (value && !_slots[n].IsSelected)
                 {
                     _cacheSellItems.Add(_slots[n]);
                 }

@@ -43,7 +43,7 @@ public class MenuTests
 		Assert.Contains(PL + "1_Stone" + Slot + "/Pic [s_004]", list);
 		Assert.Contains(PL + "2_Head" + Slot + "/Pic [h_1014]", list);
 		Assert.Contains(PL + "4_Other" + Slot + "/Pic [q_2603]", list);
-		Assert.Contains(PL + "4_Other" + Slot + "/Amount: x5", list);
+		Assert.Contains(PL + "4_Other" + Slot + "#2/Amount: x5", list);
 		Assert.True(On(PL + "1_Stone" + Slot + "/Equiped"));
 		Assert.Equal("Pocket", Label(s, P + "Title"));
 
