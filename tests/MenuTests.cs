@@ -146,7 +146,9 @@ public class MenuTests
 		Assert.True(On(P + "Panel/SelAll/Check") && On(PL + "3_Mid" + Slot + "/Sel") && !On(PL + "1_Stone" + Slot + "/Sel"));
 		s.Run("click " + P + "Panel/SelAll");
 		Assert.False(On(P + "Panel/SelAll/Check") || On(PL + "3_Mid" + Slot + "/Sel") || On(P + "Panel/Sell"));
-		s.Run("click " + P + "Panel/SelAll");
+		s.Run("press " + PL + "3_Mid" + Slot);
+		s.Run("wait 0.6");
+		s.Run("click " + P + "Panel/SelAll"); // an item the long press selected counts once
 		s.Run("click " + P + "Panel/Sell");
 		Assert.Equal("Sell 1 items for $3,000?", Confirm(s));
 		s.Run(Yes);
