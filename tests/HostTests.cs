@@ -60,6 +60,32 @@ public class HostTests
 		Clean();
 	}
 
+	// Language from the system (Japanese and Chinese branches), and the sound calls: BGM at login, a hit, the menu button.
+	[Fact]
+	public void SystemLanguageAndSounds()
+	{
+		foreach (var (lang, set) in new[] { (SystemLanguage.Japanese, 2), (SystemLanguage.ChineseTraditional, 0) })
+		{
+			Application.systemLanguage = lang;
+			try
+			{
+				using var s = new TestScene();
+				s.Login();
+				Assert.Equal(set, Save.LanguageSet);
+				AudioSource bgm = s.Find("GameMain/SoundManager/MainBGM").GetComponent<AudioSource>();
+				Assert.True(bgm.isPlaying && bgm.loop);
+				Assert.Equal("bgm_002", bgm.clip.name);
+				UIPlaySound sound = SoundManager.Inst.GetComponent<UIPlaySound>();
+				s.Run("tap");
+				Assert.Equal("hit1", sound.lastPlayed);
+				s.Run("click UI Root/UI_Main/Menu/3");
+				Assert.Equal("bt", sound.lastPlayed);
+				Clean();
+			}
+			finally { Application.systemLanguage = SystemLanguage.English; }
+		}
+	}
+
 	[Fact]
 	public void Attacking()
 	{

@@ -50,13 +50,10 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		// The state last passed to Play, and how many times Play was called.
+		// The state last passed to Play.
 		public string lastPlayed { get; private set; }
-		public int playCount { get; private set; }
 
-		public void Play(string stateName) { Play(stateName, -1, float.NegativeInfinity); }
-		public void Play(string stateName, int layer) { Play(stateName, layer, float.NegativeInfinity); }
-		public void Play(string stateName, int layer, float normalizedTime) { lastPlayed = stateName; playCount++; }
+		public void Play(string stateName) { lastPlayed = stateName; }
 	}
 
 	public class Renderer : Component

@@ -6,15 +6,13 @@ public class UIPlaySound : MonoBehaviour
 	public AudioClip audioClip;
 	public float volume = 1f;
 
-	// For checks: name of the clip last played and how many times Play sounded.
+	// For checks: name of the clip last played.
 	public string lastPlayed;
-	public int playCount;
 
 	// Silent when there is no clip or the volume is (nearly) zero.
 	public void Play()
 	{
 		if (audioClip == null || volume <= 0.01f) return;
 		lastPlayed = audioClip.name;
-		playCount++;
 	}
 }
