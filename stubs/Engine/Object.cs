@@ -15,7 +15,6 @@ namespace UnityEngine
 		string m_name = "";
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 		public override int GetHashCode() { return id; }
 		public override bool Equals(object other) { return other == null ? destroyed : ReferenceEquals(this, other); }

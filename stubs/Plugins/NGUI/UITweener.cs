@@ -17,13 +17,6 @@ public abstract class UITweener : MonoBehaviour
 	float mDelayLeft;
 	bool mStarted;
 
-	// Time factor 0..1 of the current run.
-	public float tweenFactor
-	{
-		get { return mFactor; }
-		set { mFactor = Mathf.Clamp01(value); }
-	}
-
 	// Each frame while enabled: waits out the delay, moves the factor by deltaTime / duration,
 	// and at the end disables itself, samples the end and runs onFinished. A handler (or the
 	// finishing OnUpdate) may restart it.
