@@ -153,8 +153,7 @@ namespace UnityEngine
 		{
 			if (g.destroyed) return null;
 			foreach (RequireComponent rc in t.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type r in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (r != null && g.GetComponent(r) is null) AddComponent(g, r);
+				if (g.GetComponent(rc.m_Type0) is null) AddComponent(g, rc.m_Type0);
 			Component c = NewComponent(g, t);
 			if (c is MonoBehaviour b) Sync(b);
 			return c;

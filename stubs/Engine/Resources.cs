@@ -53,21 +53,14 @@ namespace UnityEngine
 
 	public class AudioClip : Object
 	{
+		// Seconds of sound, from the .wav header's byte rate.
 		public float length { get; set; }
-		public int frequency { get; set; } = 44100;
-		public int channels { get; set; } = 1;
-		public int samples { get { return (int)(length * frequency); } }
 
 		internal static AudioClip FromWav(string name, byte[] b)
 		{
 			var c = new AudioClip { name = name };
-			if (b.Length >= 44)
-			{
-				c.channels = Math.Max(1, (int)BitConverter.ToInt16(b, 22));
-				c.frequency = BitConverter.ToInt32(b, 24);
-				int byteRate = BitConverter.ToInt32(b, 28);
-				if (byteRate > 0) c.length = (b.Length - 44) / (float)byteRate;
-			}
+			int byteRate = b.Length >= 44 ? BitConverter.ToInt32(b, 28) : 0;
+			if (byteRate > 0) c.length = (b.Length - 44) / (float)byteRate;
 			return c;
 		}
 	}

@@ -1,11 +1,10 @@
 // Stand-in for Unity's engine (UnityEngine.Transform), written for this project; not Unity's code.
 // World position = parent's world position + localPosition (no scale or rotation applied).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_parent;
 		internal readonly List<Transform> kids = new List<Transform>();
@@ -40,7 +39,6 @@ namespace UnityEngine
 		public Transform root { get { Transform t = this; while (t.m_parent is not null) t = t.m_parent; return t; } }
 		public int childCount { get { return kids.Count; } }
 		public Transform GetChild(int index) { return kids[index]; }
-		public IEnumerator GetEnumerator() { return kids.ToArray().GetEnumerator(); }
 
 		// Child by name or path "a/b", inactive children included.
 		public Transform Find(string path)

@@ -67,18 +67,7 @@ namespace UnityEngine.Purchasing
 	// No price list is fetched here: the strings stay empty.
 	public class ProductMetadata
 	{
-		public string localizedPriceString { get; private set; }
-		public string localizedTitle { get; private set; }
-		public string localizedDescription { get; private set; }
-
-		public ProductMetadata() : this("", "", "") { }
-
-		public ProductMetadata(string priceString, string title, string description)
-		{
-			localizedPriceString = priceString ?? "";
-			localizedTitle = title ?? "";
-			localizedDescription = description ?? "";
-		}
+		public string localizedPriceString { get { return ""; } }
 	}
 
 	public class Product
