@@ -133,6 +133,10 @@ public class HostTests
 			s.Run("wait 1");
 			Assert.DoesNotContain("Drop [", s.Run("show UI Root/UI_Main/DropPool"));
 		}
+		Shell.Init(DataTableManager.GetNpcData(1));
+		Shell.Hp = 1000000;
+		s.Run("tap 40");
+		Assert.Equal(Str(14001), Label(s, "UI Root/UI_Main/littlemsg")); // the shell's hit line, on 15% of hits
 		Clean();
 	}
 
