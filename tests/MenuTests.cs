@@ -281,6 +281,8 @@ public class MenuTests
 		Assert.Contains("OnPurchaseFailed: FAIL. Product: 'iap_item_6', PurchaseFailureReason: PaymentDeclined", log);
 		Assert.False(On(C + "LoadingFlower"));
 		Assert.Equal(crystal, Save.Crystal);
+		IapManager.Inst.RestorePurchases();
+		Assert.Contains("RestorePurchases continuing: False", s.Run("wait 0.1"));
 
 		// A paid purchase, as the store would answer it.
 		var paid = new PurchaseEventArgs(new Product(new ProductDefinition("iap_item_6", ProductType.Consumable)));
