@@ -14,30 +14,10 @@ public static class Menus
 		Engine.CreatePrefab("UIPrefab/UI_Settings", Settings);
 	}
 
-	// A button: a sprite wired to target.method, with a "Label" child when it has a text ("" for one the code sets).
-	static GameObject Bt(Transform p, string name, MonoBehaviour t, string m, string text = null, bool active = true)
-	{
-		UISprite sp = Sprite(p, name, active);
-		sp.spriteName = "button";
-		GameObject go = sp.gameObject;
-		Wire(go, t, m);
-		if (text != null) Label(go.transform, "Label").text = text;
-		return go;
-	}
-
 	// A marker sprite (selected, favourite, red dot...), hidden until the code shows it.
 	static GameObject Mark(Transform p, string name, string sprite)
 	{
-		UISprite s = Sprite(p, name, false);
-		s.spriteName = sprite;
-		return s.gameObject;
-	}
-
-	static UIGrid Grid(Transform p, string name, int perLine, float y = 0)
-	{
-		UIGrid g = Add<UIGrid>(Node(p, name, true, 0, y));
-		g.cellWidth = 0.3f; g.cellHeight = 0.3f; g.maxPerLine = perLine;
-		return g;
+		return Sprite(p, name, sprite, active: false).gameObject;
 	}
 
 	static UISlider Slider(Transform p, string name, MonoBehaviour t, string m)
@@ -53,7 +33,7 @@ public static class Menus
 		Transform r = root.transform;
 		UI_Pocket ui = Add<UI_Pocket>(root);
 		ui._ttile = Label(r, "Title");
-		Bt(r, "Close", ui, "Close", "X");
+		Button(r, "Close", ui, "Close", "X");
 
 		GameObject panel = Node(r, "Panel");
 		ui._Panel = panel.transform;
@@ -68,10 +48,10 @@ public static class Menus
 		ui._t3 = Label(tb, "3_T"); ui._grid_mid = Grid(tb, "3_Mid", 5);
 		ui._t4 = Label(tb, "4_T"); ui._grid_other = Grid(tb, "4_Other", 5);
 		ui._grid = ui._grid_stone;
-		GameObject selAll = Bt(ui._Panel, "SelAll", ui, "SelectAll");
+		GameObject selAll = Button(ui._Panel, "SelAll", ui, "SelectAll");
 		Label(selAll.transform, "Text");
 		ui._selAllbt = Mark(selAll.transform, "Check", "check");
-		Bt(ui._Panel, "Sell", ui, "SellAll", "Sell", false);
+		Button(ui._Panel, "Sell", ui, "SellAll", "Sell", active: false);
 
 		// The item hint: its way back to the list is Enter(), which shows the list again.
 		GameObject hint = Node(r, "Hint", false);
@@ -80,17 +60,17 @@ public static class Menus
 		GameObject item = Node(h, "Item");
 		Sprite(item.transform, "Pic"); Label(item.transform, "Amount");
 		Label(h, "Name"); Label(h, "Status"); Label(h, "Dis");
-		Mark(Bt(h, "Fav", ui, "SetFav").transform, "Sprite", "fav");
-		Bt(h, "Equip", ui, "ClickEquip", "");
-		Bt(h, "UnEquip", ui, "ClickUnEquip", "");
-		Bt(h, "Sell", ui, "ClickSell", "");
-		Bt(h, "Back", ui, "Enter", "Back");
+		Mark(Button(h, "Fav", ui, "SetFav").transform, "Sprite", "fav");
+		Button(h, "Equip", ui, "ClickEquip", "");
+		Button(h, "UnEquip", ui, "ClickUnEquip", "");
+		Button(h, "Sell", ui, "ClickSell", "");
+		Button(h, "Back", ui, "Enter", "Back");
 		GameObject en = Node(h, "Enhance");
 		EnhanceManager em = Add<EnhanceManager>(en);
 		ui.enhanceManager = em;
-		em._t1 = Bt(en.transform, "Coin", em, "ByCoin", "").transform.Find("Label").GetComponent<UILabel>();
-		em._t2 = Bt(en.transform, "Crystal", em, "ByOtterCoin", "").transform.Find("Label").GetComponent<UILabel>();
-		em._t3 = Bt(en.transform, "Video", em, "ByVideo", "").transform.Find("Label").GetComponent<UILabel>();
+		em._t1 = Button(en.transform, "Coin", em, "ByCoin", "").transform.Find("Label").GetComponent<UILabel>();
+		em._t2 = Button(en.transform, "Crystal", em, "ByOtterCoin", "").transform.Find("Label").GetComponent<UILabel>();
+		em._t3 = Button(en.transform, "Video", em, "ByVideo", "").transform.Find("Label").GetComponent<UILabel>();
 
 		// The pooled slot template.
 		GameObject copy = Node(r, "ItemSlot", false);
@@ -110,11 +90,11 @@ public static class Menus
 		Transform r = root.transform;
 		UI_Shops ui = Add<UI_Shops>(root);
 		Label(Node(r, "Title").transform, "Label");
-		Bt(r, "Close", ui, "Close", "X");
+		Button(r, "Close", ui, "Close", "X");
 		ui._money = Label(r, "Money"); ui._crystal = Label(r, "Crystal");
 		GameObject pages = Node(r, "Pages");
 		ui._pageBts = new UISprite[3];
-		for (int i = 0; i < 3; i++) { ui._pageBts[i] = Bt(pages.transform, i.ToString(), ui, "ClickPageBt", new[] { "Coin", "Video", "IAP" }[i]).GetComponent<UISprite>(); }
+		for (int i = 0; i < 3; i++) { ui._pageBts[i] = Button(pages.transform, i.ToString(), ui, "ClickPageBt", new[] { "Coin", "Video", "IAP" }[i]).GetComponent<UISprite>(); }
 
 		GameObject panel = Node(r, "Panel");
 		Wire(panel, ui, "ClickPanel");
@@ -139,7 +119,7 @@ public static class Menus
 		UI_Handbook ui = Add<UI_Handbook>(root);
 		ui._title = Label(r, "Title");
 		Label(r, "Clloect");
-		Bt(r, "Close", ui, "Close", "X");
+		Button(r, "Close", ui, "Close", "X");
 		GameObject panel = Node(r, "Panel");
 		Wire(panel, ui, "OnPanelClick");
 		GameObject tb = Node(panel.transform, "Table", true, -0.6f, 0.5f);
@@ -161,7 +141,7 @@ public static class Menus
 		UISprite pic = Sprite(sh.transform, "Pic");
 		Add<PlaySprite>(pic.gameObject)._pic = pic;
 		Label(sh.transform, "Name"); Label(sh.transform, "No"); Label(sh.transform, "Dis");
-		Bt(sh.transform, "Close", ui, "CloseShellHint", "X");
+		Button(sh.transform, "Close", ui, "CloseShellHint", "X");
 		return root;
 	}
 
@@ -172,7 +152,7 @@ public static class Menus
 		UI_Quest ui = Add<UI_Quest>(root);
 		ui._title = Label(r, "Title");
 		Label(r, "Rate");
-		Bt(r, "Close", ui, "Close", "X");
+		Button(r, "Close", ui, "Close", "X");
 		GameObject panel = Node(r, "Panel");
 		Wire(panel, ui, "OnclickPanel");
 		ui._grid = Grid(panel.transform, "Grid", 1, 0.5f);
@@ -191,10 +171,10 @@ public static class Menus
 		Transform r = root.transform;
 		UI_Settings ui = Add<UI_Settings>(root);
 		ui._title = Label(r, "Title");
-		Bt(r, "Close", ui, "Close", "X");
-		Bt(r, "FB", ui, "ClickFB", "Facebook");
+		Button(r, "Close", ui, "Close", "X");
+		Button(r, "FB", ui, "ClickFB", "Facebook");
 		GameObject lan = Node(r, "Lan");
-		for (int i = 0; i < 3; i++) Mark(Bt(lan.transform, i.ToString(), ui, "ClickLan", new[] { "繁體中文", "English", "日本語" }[i]).transform, "Bt", "check");
+		for (int i = 0; i < 3; i++) Mark(Button(lan.transform, i.ToString(), ui, "ClickLan", new[] { "繁體中文", "English", "日本語" }[i]).transform, "Bt", "check");
 		ui._BgmSlide = Slider(r, "Bgm", ui, "OnBgmSlide");
 		ui._SoundSlide = Slider(r, "Sound", ui, "OnSoundSlide");
 		return root;
@@ -209,14 +189,14 @@ public static class Menus
 		bs._content = Label(sw.transform, "Content");
 		bs._amount = Label(sw.transform, "Amount");
 		bs._slider = Slider(sw.transform, "Slider", bs, "OnSliding");
-		Bt(sw.transform, "Yes", bs, "Yes", "OK");
-		Bt(sw.transform, "No", bs, "No", "Cancel");
+		Button(sw.transform, "Yes", bs, "Yes", "OK");
+		Button(sw.transform, "No", bs, "No", "Cancel");
 
 		GameObject bw = Node(uiCommon, "BuyWindow", false);
 		BuyWindow b = Add<BuyWindow>(bw);
 		b._content = Label(bw.transform, "Content");
-		b._vedioText = Bt(bw.transform, "Video", b, "ByVideo", "").transform.Find("Label").GetComponent<UILabel>();
-		b._crystalText = Bt(bw.transform, "Crystal", b, "ByCrystal", "").transform.Find("Label").GetComponent<UILabel>();
-		Bt(bw.transform, "Close", b, "Close", "X");
+		b._vedioText = Button(bw.transform, "Video", b, "ByVideo", "").transform.Find("Label").GetComponent<UILabel>();
+		b._crystalText = Button(bw.transform, "Crystal", b, "ByCrystal", "").transform.Find("Label").GetComponent<UILabel>();
+		Button(bw.transform, "Close", b, "Close", "X");
 	}
 }

@@ -35,28 +35,6 @@ public static partial class HostGame
 		t.onFinished.Add(new EventDelegate(target, method));
 	}
 
-	static UILabel Text(Transform parent, string name, string text = "", float x = 0, float y = 0)
-	{
-		UILabel l = Add<UILabel>(Node(parent, name, true, x, y));
-		l.text = text;
-		return l;
-	}
-
-	static UISprite Pic(Transform parent, string name, string sprite, float x = 0, float y = 0, bool active = true)
-	{
-		UISprite s = Add<UISprite>(Node(parent, name, active, x, y));
-		s.spriteName = sprite;
-		return s;
-	}
-
-	static GameObject Button(Transform parent, string name, MonoBehaviour target, string method, string text, float x = 0, float y = 0, bool active = true)
-	{
-		GameObject b = Pic(parent, name, "button", x, y, active).gameObject;
-		if (text != null) Text(b.transform, "Label", text);
-		Wire(b, target, method);
-		return b;
-	}
-
 	static void BuildStart()
 	{
 		Add<CorutineInstance>(Node(null, "CorutineInstance"));
@@ -67,7 +45,7 @@ public static partial class HostGame
 
 		GameObject login = Node(root, "UI_Login");
 		UI_Login ul = Add<UI_Login>(login);
-		Pic(login.transform, "Logo", "logo", 0, 0.3f);
+		Sprite(login.transform, "Logo", "logo", 0, 0.3f);
 		ul._ClickToStart = Button(login.transform, "ClickToStart", ul, "ClickToStart", "Click To Start", 0, -0.5f, false);
 		// The logo animation ends by showing "Click To Start".
 		TweenAlpha intro = Fade(login.transform.Find("Logo").gameObject, 0, 1, 1f);
@@ -90,45 +68,45 @@ public static partial class HostGame
 		Menus.BuildSellAndBuy(t); // SellWindow and BuyWindow, with their buttons
 
 		GameObject hint = Button(t, "CommonHint", uc, "CloseCommonHint", null, 0, 0, false);
-		Text(Node(hint.transform, "Content").transform, "Text");
+		Label(Node(hint.transform, "Content").transform, "Text");
 
-		GameObject confirm = Pic(t, "ConfirmWindow", "window", 0, 0, false).gameObject;
+		GameObject confirm = Sprite(t, "ConfirmWindow", "window", 0, 0, false).gameObject;
 		Transform cc = Node(confirm.transform, "Content").transform;
-		Text(cc, "Text", "", 0, 0.2f);
+		Label(cc, "Text", "", 0, 0.2f);
 		Button(cc, "Yes", uc, "ClickConfirmYes", "Yes", -0.3f, -0.3f);
 		Button(cc, "No", uc, "ClickConfirmNo", "No", 0.3f, -0.3f);
 
 		GameObject get = Button(t, "GetItemHint", uc, "CloseGetItemHint", null, 0, 0, false);
 		Pop(get);
 		Transform gc = Node(get.transform, "Content").transform;
-		Text(gc, "Text", "", 0, -0.2f);
-		Pic(gc, "Pic", "");
+		Label(gc, "Text", "", 0, -0.2f);
+		Sprite(gc, "Pic", "");
 
 		// The float hint pops up, then fades out.
 		GameObject fl = Node(t, "FloatHint", false, 0, 0.5f);
-		GameObject flc = Pic(fl.transform, "Content", "hintbg").gameObject;
+		GameObject flc = Sprite(fl.transform, "Content", "hintbg").gameObject;
 		Fade(flc, 1, 0, 0.5f, 1.5f);
-		Text(flc.transform, "Text");
+		Label(flc.transform, "Text");
 
-		Add<Animator>(Pic(t, "SkillAni2", "skill", 0, 0, false).gameObject);
-		Pic(t, "LoadingFlower", "loading", 0, 0, false);
+		Add<Animator>(Sprite(t, "SkillAni2", "skill", 0, 0, false).gameObject);
+		Sprite(t, "LoadingFlower", "loading", 0, 0, false);
 
-		GameObject nm = Pic(t, "NewMap", "newmap", 0, 0, false).gameObject;
+		GameObject nm = Sprite(t, "NewMap", "newmap", 0, 0, false).gameObject;
 		Fade(nm, 0, 1, 0.5f);
 		Transform nc = Node(nm.transform, "Content").transform;
-		Text(nc, "Text", "", 0, 0.3f);
+		Label(nc, "Text", "", 0, 0.3f);
 		Transform maps = Node(nc, "Maps").transform;
-		for (int i = 1; i <= 6; i++) Pic(maps, "Map" + i, "map" + i);
-		Text(Button(nc, "Go", uc, "ClickNewMap", null, 0, -0.4f).transform, "Text");
+		for (int i = 1; i <= 6; i++) Sprite(maps, "Map" + i, "map" + i);
+		Label(Button(nc, "Go", uc, "ClickNewMap", null, 0, -0.4f).transform, "Text");
 
-		Fade(Pic(t, "FadeOutWindow", "fade", 0, 0, false).gameObject, 0, 1, 0.5f);
+		Fade(Sprite(t, "FadeOutWindow", "fade", 0, 0, false).gameObject, 0, 1, 0.5f);
 
 		uc.GlobalTweenScale = Pop(Node(t, "GlobalTweenScale"));
 
 		GameObject bt = Node(t, "BossTimer", false, 0, 0.8f);
 		BossTimer btm = Add<BossTimer>(bt);
-		btm._progress = Pic(bt.transform, "Progress", "timebar");
-		btm._text = Text(bt.transform, "Text");
+		btm._progress = Sprite(bt.transform, "Progress", "timebar");
+		btm._text = Label(bt.transform, "Text");
 		uc.bossTimer = btm;
 		return uc;
 	}
@@ -151,44 +129,44 @@ public static partial class HostGame
 		GameObject ot = Node(t, "Otter", true, 0.5f, -0.2f);
 		OtterController oc = Add<OtterController>(ot);
 		oc.Anim = Add<Animator>(ot);
-		oc._Head_Up = Pic(ot.transform, "Head_Up", "");
-		oc._Head_Mid = Pic(ot.transform, "Head_Mid", "");
-		oc._Hand = Pic(ot.transform, "Hand", "");
-		GameObject ad = Pic(ot.transform, "ADItem", "", -1.2f, 0.7f).gameObject;
+		oc._Head_Up = Sprite(ot.transform, "Head_Up", "");
+		oc._Head_Mid = Sprite(ot.transform, "Head_Mid", "");
+		oc._Hand = Sprite(ot.transform, "Hand", "");
+		GameObject ad = Sprite(ot.transform, "ADItem", "", -1.2f, 0.7f).gameObject;
 		oc.aDItems = Add<ADItems>(ad);
 		Wire(ad, oc.aDItems, "ClickItem");
 		um.otterController = oc;
 
 		Transform hp = Node(t, "Hp", true, 0, 0.6f).transform;
-		um._progress = Pic(hp, "Bar", "hpbar");
-		um._progress_text = Text(hp, "Name");
-		um._progress_hp = Text(hp, "Value");
+		um._progress = Sprite(hp, "Bar", "hpbar");
+		um._progress_text = Label(hp, "Name");
+		um._progress_hp = Label(hp, "Value");
 
 		Transform st = Node(t, "Status", true, 0, 0.9f).transform;
-		Text(st, "Money", "", -0.6f);
-		Text(st, "Sc", "", -0.2f);
-		Text(st, "Lv", "", 0.2f);
+		Label(st, "Money", "", -0.6f);
+		Label(st, "Sc", "", -0.2f);
+		Label(st, "Lv", "", 0.2f);
 		Transform w = Node(st, "Weapon", true, -0.6f, -0.15f).transform;
-		Pic(w, "Sprite", "");
-		Text(w, "Name");
-		Text(w, "Atk");
-		Text(w, "Dps");
-		Text(w, "En");
+		Sprite(w, "Sprite", "");
+		Label(w, "Name");
+		Label(w, "Atk");
+		Label(w, "Dps");
+		Label(w, "En");
 		Transform ex = Node(st, "Exp", true, 0.5f, -0.15f).transform;
-		um._ExpProgress = Pic(ex, "Bar", "expbar");
-		um._ExpLabel = Text(ex, "Label");
-		GameObject eff = Pic(ex, "Eff", "levelup", 0, 0, false).gameObject;
+		um._ExpProgress = Sprite(ex, "Bar", "expbar");
+		um._ExpLabel = Label(ex, "Label");
+		GameObject eff = Sprite(ex, "Eff", "levelup", 0, 0, false).gameObject;
 		Fade(eff, 1, 0, 0.5f, 0.5f);
 		Tw<TweenScale>(eff, 0.5f).from = Vector3.one * 2;
 		Button(st, "Upgrade", um, "MoneyUpgrade", "Lv +1 $", 0.8f, -0.15f);
 
 		Transform menu = Node(t, "Menu", true, 0, -0.9f).transform;
 		for (int i = 0; i < 5; i++) Button(menu, i.ToString(), um, "ClickMenu", "", -0.8f + 0.4f * i, 0);
-		Pic(menu.Find("4"), "Dot", "reddot", 0.1f, 0.1f, false);
+		Sprite(menu.Find("4"), "Dot", "reddot", 0.1f, 0.1f, false);
 		Button(t, "MapBt", um, "ClickMap", "Map", 0.8f, 0.6f);
 		um._bossBt = Button(t, "BossBt", um, "ClickBoss", "Boss", -0.8f, 0.6f, false);
 
-		GameObject lm = Text(t, "littlemsg", "", 0, 0.45f).gameObject;
+		GameObject lm = Label(t, "littlemsg", "", 0, 0.45f).gameObject;
 		lm.SetActive(false);
 		Fade(lm, 1, 0, 0.5f, 1.5f);
 
@@ -201,7 +179,7 @@ public static partial class HostGame
 		GameObject q = Node(qm._Grid.transform, "Item");
 		QuickItems qs = Add<QuickItems>(q);
 		qs._pic = Add<UISprite>(q);
-		qs._Amount = Text(q.transform, "Amount");
+		qs._Amount = Label(q.transform, "Amount");
 		um.quickItemManager = qm;
 
 		GameObject bf = Node(t, "Buffs", true, -0.6f, -0.4f);
@@ -210,14 +188,14 @@ public static partial class HostGame
 		GameObject b = Node(bf.transform, "Buff");
 		BuffInst bi = Add<BuffInst>(b);
 		bi._pic = Add<UISprite>(b);
-		bi._label = Text(b.transform, "Time");
+		bi._label = Label(b.transform, "Time");
 
 		GameObject dp = Node(t, "DamagePool", true, 0, 0);
 		DamageUIPool pool = Add<DamageUIPool>(dp);
 		GameObject dmg = Node(dp.transform, "Dmg", false);
 		DmgTextInst di = Add<DmgTextInst>(dmg);
 		di._obj = dmg;
-		di._label = Text(dmg.transform, "Text");
+		di._label = Label(dmg.transform, "Text");
 		GameObject dl = di._label.gameObject;
 		di._inst = dl.transform;
 		di._ta = Fade(dl, 1, 0, 0.5f, 1f);
@@ -243,51 +221,42 @@ public static partial class HostGame
 		return m;
 	}
 
-	// Cells wide enough that the panels' position checks never take a neighbour.
-	static UIGrid Grid(Transform parent, string name)
-	{
-		UIGrid g = Add<UIGrid>(name == null ? parent.gameObject : Node(parent, name));
-		g.cellWidth = 0.3f;
-		g.cellHeight = 0.3f;
-		return g;
-	}
-
 	static MapPanel BuildMap(Transform parent)
 	{
-		GameObject mp = Pic(parent, "Map", "mapbg").gameObject;
+		GameObject mp = Sprite(parent, "Map", "mapbg").gameObject;
 		MapPanel p = Add<MapPanel>(mp);
 		Pop(mp);
-		Text(mp.transform, "Condiction", "", 0, -0.5f);
+		Label(mp.transform, "Condiction", "", 0, -0.5f);
 		for (int i = 1; i <= 6; i++)
 		{
 			GameObject a = Button(mp.transform, "Area_" + i, p, "ClickMap", null, -0.5f + 0.5f * ((i - 1) % 3), 0.4f - 0.4f * ((i - 1) / 3));
-			Pic(a.transform, "Lock", "lock");
+			Sprite(a.transform, "Lock", "lock");
 		}
-		p._you = Pic(mp.transform, "You", "otter").transform;
+		p._you = Sprite(mp.transform, "You", "otter").transform;
 		Button(mp.transform, "Close", p, "Close", "X", 0.8f, 0.8f);
 		return p;
 	}
 
 	static GameObject BuildDialog()
 	{
-		GameObject g = Pic(null, "UI_Dialog", "dialogbg").gameObject;
+		GameObject g = Sprite(null, "UI_Dialog", "dialogbg").gameObject;
 		UI_Dialog ud = Add<UI_Dialog>(g);
 		Wire(g, ud, "OnBackClicked");
-		Pic(g.transform, "Npc", "npc", -0.5f, 0.2f);
-		ud._TextContent = Text(g.transform, "Text", "", 0, -0.3f);
+		Sprite(g.transform, "Npc", "npc", -0.5f, 0.2f);
+		ud._TextContent = Label(g.transform, "Text", "", 0, -0.3f);
 		return g;
 	}
 
 	static GameObject BuildOffline()
 	{
-		GameObject g = Pic(null, "UI_Offline", "window").gameObject;
+		GameObject g = Sprite(null, "UI_Offline", "window").gameObject;
 		UI_Offline uo = Add<UI_Offline>(g);
 		Transform m = Node(g.transform, "Main").transform;
-		Text(Node(m, "Title", true, 0, 0.8f).transform, "Text");
-		Text(m, "DeMsg", "", 0, 0.6f);
+		Label(Node(m, "Title", true, 0, 0.8f).transform, "Text");
+		Label(m, "DeMsg", "", 0, 0.6f);
 		GameObject sv = Node(m, "Scroll");
 		uo._scrollView = Add<UIScrollView>(sv);
-		uo._content = Text(sv.transform, "Content");
+		uo._content = Label(sv.transform, "Content");
 		Button(m, "Close", uo, "Close", "OK", 0, -0.8f);
 		return g;
 	}
