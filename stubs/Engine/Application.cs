@@ -93,19 +93,18 @@ namespace UnityEngine
 		public static float time { get { return (float)now; } }
 		public static int frameCount { get; private set; }
 		public static float fixedDeltaTime { get; set; } = 0.02f;
-		public static float timeScale { get; set; } = 1f;
 
 		internal static void Advance(float dt)
 		{
 			frameCount++;
-			deltaTime = dt * timeScale;
+			deltaTime = dt;
 			now += deltaTime;
 		}
 
 		internal static void Reset()
 		{
 			now = 0; deltaTime = 0; frameCount = 0;
-			fixedDeltaTime = 0.02f; timeScale = 1f;
+			fixedDeltaTime = 0.02f;
 		}
 	}
 

@@ -10,15 +10,11 @@ namespace UnityEngine
 		internal bool self = true, asset, keep;
 		readonly Transform tr;
 
-		public string tag = "Untagged";
-
-		public GameObject() : this("New Game Object") { }
-		public GameObject(string name, params Type[] components)
+		public GameObject(string name)
 		{
 			this.name = name;
 			Engine.Register(this);
 			tr = (Transform)Engine.NewComponent(this, typeof(Transform));
-			foreach (Type t in components) AddComponent(t);
 		}
 
 		public Transform transform { get { return tr; } }
@@ -53,13 +49,6 @@ namespace UnityEngine
 			var r = new List<T>();
 			foreach (Component c in comps)
 				if (c is T t && !c.destroyed) r.Add(t);
-			return r.ToArray();
-		}
-		public Component[] GetComponents(Type type)
-		{
-			var r = new List<Component>();
-			foreach (Component c in comps)
-				if (type.IsInstanceOfType(c) && !c.destroyed) r.Add(c);
 			return r.ToArray();
 		}
 		// Active scene objects by name, or by path "root/child" ("/root/child" from a root only).

@@ -23,7 +23,6 @@ namespace UnityEngine
 	{
 		static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
 		static readonly bool[] mDown = new bool[3], mHeld = new bool[3], mUp = new bool[3];
-		static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		static Touch[] touchList = new Touch[0];
 
 		public static Vector3 mousePosition { get; set; }
@@ -33,7 +32,8 @@ namespace UnityEngine
 		public static bool GetMouseButtonDown(int button) { return button >= 0 && button < 3 && mDown[button]; }
 		public static bool GetMouseButton(int button) { return button >= 0 && button < 3 && mHeld[button]; }
 		public static bool GetMouseButtonUp(int button) { return button >= 0 && button < 3 && mUp[button]; }
-		public static float GetAxis(string axisName) { return axes.TryGetValue(axisName, out float v) ? v : 0f; }
+		// No mouse moves here.
+		public static float GetAxis(string axisName) { return 0f; }
 		public static int touchCount { get { return touchList.Length; } }
 		public static Touch[] touches { get { return (Touch[])touchList.Clone(); } }
 		public static Touch GetTouch(int index) { return touchList[index]; }
@@ -41,14 +41,12 @@ namespace UnityEngine
 		// ---- host setters (one frame) ----
 		public static void PressKey(KeyCode key) { down.Add(key); held.Add(key); }
 		public static void Click(int button) { mDown[button] = true; mHeld[button] = true; }
-		public static void Hold(int button) { mHeld[button] = true; }
 		public static void Release(int button) { mUp[button] = true; }
 		public static void SetTouches(params Touch[] touches) { touchList = touches ?? new Touch[0]; }
-		public static void SetAxis(string axisName, float value) { axes[axisName] = value; }
 
 		internal static void EndFrame()
 		{
-			down.Clear(); held.Clear(); axes.Clear();
+			down.Clear(); held.Clear();
 			for (int i = 0; i < 3; i++) mDown[i] = mHeld[i] = mUp[i] = false;
 			touchList = new Touch[0];
 		}

@@ -113,27 +113,24 @@ namespace UnityEngine
 	{
 		static System.Random rng = new System.Random();
 		public static void InitState(int seed) { rng = new System.Random(seed); }
-		// int: max exclusive (min when max <= min); float: both ends inclusive.
+		// max exclusive (min when max <= min).
 		public static int Range(int min, int max) { return max > min ? rng.Next(min, max) : min; }
-		public static float Range(float min, float max) { return min + rng.Next(0x1000001) / (float)0x1000000 * (max - min); }
 	}
 
 	public struct Keyframe
 	{
 		public float time, value, inTangent, outTangent;
-		public Keyframe(float time, float value) : this(time, value, 0f, 0f) { }
 		public Keyframe(float time, float value, float inTangent, float outTangent)
 		{
 			this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent;
 		}
 	}
 
-	// Hermite segments between keys, clamped at the ends. new AnimationCurve() is linear 0..1 (Unity's has no keys).
+	// Hermite segments between keys, clamped at the ends.
 	[Serializable]
 	public class AnimationCurve
 	{
 		[SerializeField] Keyframe[] m_Keys;
-		public AnimationCurve() : this(new Keyframe(0f, 0f, 1f, 1f), new Keyframe(1f, 1f, 1f, 1f)) { }
 		public AnimationCurve(params Keyframe[] keys) { m_Keys = keys ?? new Keyframe[0]; }
 		public int length { get { return m_Keys.Length; } }
 		public float Evaluate(float t)

@@ -14,21 +14,18 @@ namespace UnityEngine
 		public Vector3 ScreenToWorldPoint(Vector3 position) { return position; }
 		public Vector3 WorldToScreenPoint(Vector3 position) { return position; }
 
-		// The first enabled camera on an active object tagged "MainCamera", else the first enabled camera at all.
+		// The first enabled camera on an active object.
 		public static Camera main
 		{
 			get
 			{
-				Camera any = null;
 				foreach (GameObject g in Engine.objects)
 				{
 					if (g.destroyed || !g.activeInHierarchy) continue;
 					Camera c = g.GetComponent<Camera>();
-					if (c is null || !c.enabled) continue;
-					if (g.tag == "MainCamera") return c;
-					any ??= c;
+					if (c is not null && c.enabled) return c;
 				}
-				return any;
+				return null;
 			}
 		}
 	}
@@ -50,10 +47,8 @@ namespace UnityEngine
 
 	public class Animator : Behaviour
 	{
-		// The state last passed to Play.
-		public string lastPlayed { get; private set; }
-
-		public void Play(string stateName) { lastPlayed = stateName; }
+		// No animation is played here.
+		public void Play(string stateName) { }
 	}
 
 	public class Renderer : Component
@@ -77,7 +72,6 @@ namespace UnityEngine
 	public class MeshRenderer : Renderer { }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
-	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Class)] public sealed class ExecuteInEditMode : Attribute { }
 
 	[AttributeUsage(AttributeTargets.Class, AllowMultiple = true, Inherited = true)]
@@ -91,7 +85,6 @@ namespace UnityEngine
 	public sealed class AddComponentMenu : Attribute
 	{
 		public AddComponentMenu(string menuName) { }
-		public AddComponentMenu(string menuName, int order) { }
 	}
 
 	[AttributeUsage(AttributeTargets.Field)]

@@ -37,10 +37,7 @@ namespace UnityEngine
 			if (g is not null) g.transform.root.gameObject.keep = true;
 		}
 
-		public static Object Instantiate(Object original) { return Cloner.Clone(original, null, false, false); }
-		// Under parent, keeping the original's local position, rotation and scale.
-		public static Object Instantiate(Object original, Transform parent) { return Cloner.Clone(original, parent, true, false); }
-		public static T Instantiate<T>(T original) where T : Object { return (T)Instantiate((Object)original); }
+		public static Object Instantiate(Object original) { return Cloner.Clone(original); }
 
 		internal virtual Object CloneAsset()
 		{
@@ -56,7 +53,7 @@ namespace UnityEngine
 	{
 		static readonly Dictionary<Type, FieldInfo[]> fieldCache = new Dictionary<Type, FieldInfo[]>();
 
-		internal static Object Clone(Object original, Transform parent, bool hasParent, bool worldStays)
+		internal static Object Clone(Object original)
 		{
 			if (original is null || original.destroyed) throw new ArgumentException("The Object you want to instantiate is null.");
 			GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -75,8 +72,7 @@ namespace UnityEngine
 				root.name = src.name + "(Clone)";
 				foreach (KeyValuePair<Object, Object> p in map)
 					if (p.Key is Component c && !(c is Transform)) CopyFields(c, p.Value, map, 0);
-				if (hasParent) root.transform.SetParent(parent, worldStays);
-				else root.transform.localPosition = src.transform.position;
+				root.transform.localPosition = src.transform.position;
 			}
 			finally { Engine.hold--; }
 			Engine.SyncTree(root);
@@ -86,7 +82,7 @@ namespace UnityEngine
 		static GameObject Node(GameObject src, Transform parent, Dictionary<Object, Object> map)
 		{
 			var g = new GameObject(src.name);
-			g.self = src.self; g.tag = src.tag;
+			g.self = src.self;
 			Transform st = src.transform, t = g.transform;
 			map[src] = g; map[st] = t;
 			t.localPosition = st.localPosition; t.localRotation = st.localRotation; t.localScale = st.localScale;

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Text;
 
 namespace UnityEngine
 {
@@ -17,7 +16,6 @@ namespace UnityEngine
 		public static void Register(string path, Object asset) { registered[path] = asset; }
 
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
-		public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
 		public static Object Load(string path, Type systemTypeInstance)
 		{
 			if (registered.TryGetValue(path, out Object o) && o && systemTypeInstance.IsInstanceOfType(o)) return o;
@@ -43,10 +41,7 @@ namespace UnityEngine
 	public class TextAsset : Object
 	{
 		readonly byte[] data;
-		public TextAsset() : this("") { }
-		public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); }
-		public TextAsset(byte[] bytes) { data = bytes ?? new byte[0]; }
-		public byte[] bytes { get { return data; } }
+		public TextAsset(byte[] bytes) { data = bytes; }
 		public string text { get { return WWW.Decode(data); } }
 		public override string ToString() { return text; }
 	}

@@ -19,11 +19,9 @@ namespace UnityEngine.Advertisements
 	public static class Advertisement
 	{
 		public static bool isInitialized { get; private set; }
-		public static string gameId { get; private set; }
 
 		public static void Initialize(string gameId, bool testMode = false)
 		{
-			Advertisement.gameId = gameId;
 			isInitialized = true;
 		}
 

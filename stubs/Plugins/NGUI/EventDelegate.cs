@@ -97,11 +97,6 @@ public class EventDelegate
 		return found;
 	}
 
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-	{
-		return Add(list, callback, false);
-	}
-
 	// Adds the callback unless it is in the list already (then that entry is returned).
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
 	{
@@ -112,11 +107,6 @@ public class EventDelegate
 		ed.oneShot = oneShot;
 		list.Add(ed);
 		return ed;
-	}
-
-	public static void Add(List<EventDelegate> list, EventDelegate ev)
-	{
-		if (list != null && ev != null && !list.Contains(ev)) list.Add(ev);
 	}
 
 	// Runs every entry once. One-shot entries are taken out first, and entries added while

@@ -3,15 +3,13 @@ using UnityEngine;
 
 public class UITable : MonoBehaviour
 {
-	public Vector2 padding = Vector2.zero;
-
 	void Start()
 	{
 		Reposition();
 	}
 
 	// Each active child goes below the previous one: a child holding a UIGrid takes the grid's
-	// rows * cellHeight, every child takes padding.y more; x and z are kept.
+	// rows * cellHeight; x and z are kept.
 	public void Reposition()
 	{
 		float y = 0f;
@@ -22,7 +20,7 @@ public class UITable : MonoBehaviour
 			Vector3 p = t.localPosition;
 			t.localPosition = new Vector3(p.x, y, p.z);
 			UIGrid grid = FindGrid(t);
-			y -= (grid != null ? grid.height : 0f) + padding.y;
+			y -= (grid != null ? grid.height : 0f);
 		}
 	}
 

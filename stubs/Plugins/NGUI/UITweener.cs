@@ -4,9 +4,6 @@ using UnityEngine;
 
 public abstract class UITweener : MonoBehaviour
 {
-	// The tweener whose onFinished is running.
-	public static UITweener current;
-
 	// Maps the 0..1 time factor to the value factor; the default is a straight line.
 	public AnimationCurve animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
 	public float delay;
@@ -44,10 +41,7 @@ public abstract class UITweener : MonoBehaviour
 		mFactor = 1f;
 		enabled = false;
 		Sample(1f, true);
-		UITweener before = current;
-		current = this;
-		try { EventDelegate.Execute(onFinished); }
-		finally { current = before; }
+		EventDelegate.Execute(onFinished);
 	}
 
 	public void Sample(float factor, bool isFinished)

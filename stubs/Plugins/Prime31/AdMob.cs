@@ -1,4 +1,4 @@
-// Stand-in for Prime31's AdMob plug-in, written for this project from its callers: banner calls keep a state, reward ads answer later.
+// Stand-in for Prime31's AdMob plug-in, written for this project from its callers: banners are not drawn, reward ads answer later.
 using System;
 using PluginStandIns;
 
@@ -6,22 +6,12 @@ namespace Prime31
 {
 	public enum AdMobBanner
 	{
-		Phone_320x50,
-		Tablet_300x250,
-		Tablet_468x60,
-		Tablet_728x90,
 		SmartBanner,
 	}
 
 	public enum AdMobLocation
 	{
-		TopLeft,
-		TopCenter,
-		TopRight,
-		Centered,
-		BottomLeft,
 		BottomCenter,
-		BottomRight,
 	}
 
 #pragma warning disable 0067 // events the game subscribes to that nothing here raises
@@ -37,30 +27,19 @@ namespace Prime31
 		public static event Action<string> rewardBasedAdFailedEvent;
 		public static event Action<string, float> rewardBasedAdRewardedUserEvent;
 
-		// Banner state for checks.
-		public static bool bannerCreated { get; private set; }
-		public static bool bannerHidden { get; private set; }
-		public static AdMobBanner bannerType { get; private set; }
-		public static AdMobLocation bannerLocation { get; private set; }
-		public static bool rewardBasedAdLoaded { get; private set; }
+		static bool rewardBasedAdLoaded;
 
+		// No banner is drawn here.
 		public static void createBanner(string iosAdUnitId, string androidAdUnitId, AdMobBanner type, AdMobLocation placement)
 		{
-			bannerCreated = true;
-			bannerHidden = false;
-			bannerType = type;
-			bannerLocation = placement;
 		}
 
 		public static void destroyBanner()
 		{
-			bannerCreated = false;
-			bannerHidden = false;
 		}
 
 		public static void hideBanner(bool shouldHide)
 		{
-			if (bannerCreated) bannerHidden = shouldHide;
 		}
 
 		// Loads a reward ad: rewardBasedAdReceivedEvent on a later frame.

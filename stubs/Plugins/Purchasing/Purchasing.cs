@@ -3,23 +3,13 @@ using System;
 
 namespace UnityEngine.Purchasing
 {
-	public enum ProductType { Consumable, NonConsumable, Subscription }
+	public enum ProductType { Consumable }
 
-	public enum PurchaseProcessingResult { Complete, Pending }
+	public enum PurchaseProcessingResult { Complete }
 
-	public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
+	public enum InitializationFailureReason { NoProductsAvailable }
 
-	public enum PurchaseFailureReason
-	{
-		PurchasingUnavailable,
-		ExistingPurchasePending,
-		ProductUnavailable,
-		SignatureInvalid,
-		UserCancelled,
-		PaymentDeclined,
-		DuplicateTransaction,
-		Unknown,
-	}
+	public enum PurchaseFailureReason { PaymentDeclined }
 
 	public interface IStoreListener
 	{
@@ -33,7 +23,6 @@ namespace UnityEngine.Purchasing
 	{
 		ProductCollection products { get; }
 		void InitiatePurchase(Product product);
-		void InitiatePurchase(string productId);
 	}
 
 	public interface IStoreExtension { }
@@ -51,16 +40,11 @@ namespace UnityEngine.Purchasing
 	public class ProductDefinition
 	{
 		public string id { get; private set; }
-		public string storeSpecificId { get; private set; }
-		public ProductType type { get; private set; }
+		public string storeSpecificId { get { return id; } }
 
-		public ProductDefinition(string id, ProductType type) : this(id, id, type) { }
-
-		public ProductDefinition(string id, string storeSpecificId, ProductType type)
+		public ProductDefinition(string id, ProductType type)
 		{
 			this.id = id;
-			this.storeSpecificId = storeSpecificId;
-			this.type = type;
 		}
 	}
 
@@ -74,14 +58,13 @@ namespace UnityEngine.Purchasing
 	{
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
-		public bool availableToPurchase { get; private set; }
+		public bool availableToPurchase { get { return true; } }
 
 		// Public here so that a test can make a product to pass to ProcessPurchase.
-		public Product(ProductDefinition definition, ProductMetadata metadata = null, bool availableToPurchase = true)
+		public Product(ProductDefinition definition)
 		{
 			this.definition = definition;
-			this.metadata = metadata ?? new ProductMetadata();
-			this.availableToPurchase = availableToPurchase;
+			metadata = new ProductMetadata();
 		}
 	}
 
@@ -90,8 +73,6 @@ namespace UnityEngine.Purchasing
 		readonly Product[] mAll;
 
 		public ProductCollection(Product[] all) { mAll = all ?? new Product[0]; }
-
-		public Product[] all { get { return mAll; } }
 
 		public Product WithID(string id)
 		{

@@ -63,14 +63,7 @@ namespace UnityEngine.Purchasing
 			// Nobody pays here: on a later frame the purchase fails as declined.
 			public void InitiatePurchase(Product product)
 			{
-				PurchaseFailureReason reason = product != null && product.availableToPurchase
-					? PurchaseFailureReason.PaymentDeclined : PurchaseFailureReason.ProductUnavailable;
-				Later.Run(0f, () => mListener.OnPurchaseFailed(product, reason));
-			}
-
-			public void InitiatePurchase(string productId)
-			{
-				InitiatePurchase(mProducts.WithID(productId));
+				Later.Run(0f, () => mListener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined));
 			}
 		}
 
