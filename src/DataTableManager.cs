@@ -105,15 +105,6 @@ public class DataTableManager
 		states[table] = state;
 	}
 
-	/// <summary>
-	/// 讀取狀態 (未設定為Unload)
-	/// </summary>
-	public ReadDataState GetFileState(EnumDataTables table)
-	{
-		ReadDataState state;
-		return states.TryGetValue(table, out state) ? state : ReadDataState.Unload;
-	}
-
 	public void LoadTableError(EnumDataTables table, WWWErrorType error)
 	{
 		CommonFunction.DebugError("LoadTableError " + table + " : " + error);

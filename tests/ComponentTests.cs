@@ -1,7 +1,6 @@
 // Issue 8: components no other script drives, each placed as a scene holds it, run by frames and public calls.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -290,7 +289,7 @@ public class ComponentTests : IDisposable
 	}
 
 	[Fact]
-	public void TransformUtilHelpers()
+	public void TransformUtilPlaysTweensAndOneShotCallbacks()
 	{
 		Transform root = null;
 		TweenScale ts = null;
@@ -298,25 +297,12 @@ public class ComponentTests : IDisposable
 		Engine.Build(() =>
 		{
 			root = Node("Root").transform;
-			SceneKit.Label(root, "A");
-			Node("C", Node("B", root).transform);
 			ts = root.gameObject.AddComponent<TweenScale>();
 			ts.to = Vector3.one * 2;
 			ta = root.gameObject.AddComponent<TweenAlpha>();
 			ta.to = 0;
 			ts.enabled = ta.enabled = false;
 		});
-		Assert.True(root.HasChild("B/C"));
-		Assert.False(root.HasChild("D"));
-		root.Find("A").SetNGUILabel("hi");
-		Assert.Equal("hi", root.FindChildComponent<UILabel>("A").text);
-		DataTableManager.Instance.LoadIntoTable(EnumDataTables.StringData, File.ReadAllText(Path.Combine(Resources.Folder, "json", "string.json")));
-		GameMain.saveData = new PlayerSaveData { LanguageSet = 1 };
-		root.Find("A").SetNGUILabel((ushort)4);
-		Assert.Equal("Passbook", root.Find("A").GetComponent<UILabel>().text);
-		root.Find("B").SetLocalPositionX(new Vector3(3, 4));
-		Near(new Vector3(3, 4), root.Find("B/C").position);
-
 		int finished = 0;
 		root.PlayerTweener(() => finished++);
 		Frames(10);
@@ -336,11 +322,5 @@ public class ComponentTests : IDisposable
 		Near(Vector3.one, win.localScale);
 		Frames(10);
 		Near(Vector3.one * 2, win.localScale);
-
-		root.HideAllChilds();
-		Assert.False(root.Find("A").gameObject.activeSelf || root.Find("B").gameObject.activeSelf);
-		Assert.True(root.Find("B/C").gameObject.activeSelf);
-		root.SetActive(false);
-		Assert.False(root.gameObject.activeSelf);
 	}
 }

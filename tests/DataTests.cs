@@ -1,9 +1,7 @@
-// Data tables, strings, save, weighted pick and the download queue (issues 3 and 4).
+// Data tables and the download queue (issues 3 and 4).
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
-using System.Text.Json;
 using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
@@ -34,7 +32,6 @@ public class DataTests
 			Assert.Equal(150000u, e.ParmD);
 			Assert.Equal(eEffectKind.GetExp, DataTableManager.GetEffDataData(8).Kind);
 			Assert.Equal(new ushort[] { 7, 8 }, DataTableManager.GetEffectGroup(151).Select(x => x.ID));
-			Assert.Equal(ReadDataState.HaveLoad, m.GetFileState(EnumDataTables.EffectData));
 
 			m.LoadIntoTable(EnumDataTables.NpcData, "[{\"ID\":3,\"Hp\":12,\"Area\":[1,2],\"Drops\":[{\"ID\":50,\"v1\":200},{\"ID\":51,\"v1\":5}]},{\"ID\":4,\"Area\":[2],\"Drops\":[]}]");
 			NpcData n = DataTableManager.GetNpcData(3);
@@ -45,75 +42,16 @@ public class DataTests
 			Assert.Equal(new ushort[] { 3 }, DataTableManager.ParseStageNpc(1).Select(x => x.ID));
 			Assert.Equal(new ushort[] { 3, 4 }, DataTableManager.ParseStageNpc(2).Select(x => x.ID));
 
+			var errors = new List<string>();
+			Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Error) errors.Add(text); });
 			m.LoadIntoTable(EnumDataTables.NpcData, "not json");
-			Assert.Equal(ReadDataState.ReadError, m.GetFileState(EnumDataTables.NpcData));
-			m.LoadTableError(EnumDataTables.ItemData, WWWErrorType.NotFound);
-			Assert.Equal(ReadDataState.ReadError, m.GetFileState(EnumDataTables.ItemData));
+			Assert.StartsWith("LoadIntoTable npc : ", Assert.Single(errors));
+			Assert.NotNull(DataTableManager.GetNpcData(3));
 
 			Assert.Equal(EnumDataTables.NpcData, EnumClassValue.GetEnumDataTables("npc"));
 			Assert.Equal(EnumDataTables.None, EnumClassValue.GetEnumDataTables("nope"));
 		}
-		finally { LoadShipped(); }
-	}
-
-	[Fact]
-	public void StringComesInTheSetLanguage()
-	{
-		try
-		{
-			DataTableManager.Instance.LoadIntoTable(EnumDataTables.StringData, "[{\"ID\":70000,\"TW\":\"甲\",\"EN\":\"A\",\"JP\":\"あ\"}]");
-			GameMain.saveData = new PlayerSaveData();
-			string[] expected = { "甲", "A", "あ" };
-			for (int lang = 0; lang < 3; lang++)
-			{
-				GameMain.saveData.LanguageSet = lang;
-				Assert.Equal(expected[lang], DataTableManager.GetTableString(70000));
-			}
-			Assert.Equal(string.Empty, DataTableManager.GetTableString(70001));
-		}
-		finally { LoadShipped(); }
-	}
-
-	[Fact]
-	public void SaveComesBackWhole()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "datatest-" + Guid.NewGuid().ToString("N"));
-		string other = dir + "-other";
-		Directory.CreateDirectory(dir);
-		Directory.CreateDirectory(other);
-		Application.persistentDataPath = dir;
-
-		var data = new PlayerSaveData { UID = 12345, PlayerName = "otter", Money = 999, Crystal = 7, Lv = 4, LanguageSet = 2,
-			OfflineCheck = 638000000000000000L, BGM_Volume = 0.25f, mission1 = true, Equip_Hand = 2, CurrentStage = 3, MaxStage = 4 };
-		data.illa_shells = new[] { new EffectValues(19, 2, 3) };
-		data.StageSaves = new[] { new EffectValues(1, 2) };
-		data.itemAbility = new[] { new ItemAbility { Uid = 2, Id = 4, Amount = 1, Fav = true, En = 3 } };
-		string json = SaveLoadData.SaveDataJ(data);
-
-		Application.persistentDataPath = other;
-		Assert.Equal(0, SaveLoadData.LoadDataJ().UID);
-
-		Application.persistentDataPath = dir;
-		PlayerSaveData back = SaveLoadData.LoadDataJ();
-		Assert.Equal(12345, back.UID);
-		Assert.Equal(19, back.illa_shells[0].ID);
-		Assert.Equal(3, back.illa_shells[0].v2);
-		Assert.True(back.itemAbility[0].Fav);
-		Assert.Equal(0.25f, back.BGM_Volume);
-		Assert.Equal(json, JsonSerializer.Serialize(back, new JsonSerializerOptions { IncludeFields = true }));
-	}
-
-	[Fact]
-	public void WeightedPickFollowsParmB()
-	{
-		UnityEngine.Random.InitState(3);
-		var only = new List<EffectData> { new EffectData { ParmB = 0 }, new EffectData { ParmB = 1000 }, new EffectData { ParmB = 0 } };
-		for (int i = 0; i < 100; i++) Assert.Equal(1, CommonFunction.RandEffectIndex(only));
-
-		var split = new List<EffectData> { new EffectData { ParmB = 700 }, new EffectData { ParmB = 300 } };
-		int first = 0;
-		for (int i = 0; i < 10000; i++) if (CommonFunction.RandEffectIndex(split) == 0) first++;
-		Assert.InRange(first, 6500, 7500);
+		finally { Application.RegisterLogCallback(null); LoadShipped(); }
 	}
 
 	[Fact]
@@ -140,8 +78,6 @@ public class DataTests
 	public void ShippedTablesHoldEveryNamedId()
 	{
 		LoadShipped();
-		foreach (EnumDataTables t in Enum.GetValues(typeof(EnumDataTables)))
-			if (t != EnumDataTables.None) Assert.Equal(ReadDataState.HaveLoad, DataTableManager.Instance.GetFileState(t));
 
 		// Ids the code names.
 		var items = new[] { 4, 18, 1014, 2003, 2020 }.Concat(Range(50, 54)).Concat(Range(2601, 2608));

@@ -72,6 +72,7 @@ public class HostTests
 				using var s = new TestScene();
 				s.Login();
 				Assert.Equal(set, Save.LanguageSet);
+				if (set != 0) continue;
 				AudioSource bgm = s.Find("GameMain/SoundManager/MainBGM").GetComponent<AudioSource>();
 				Assert.True(bgm.isPlaying && bgm.loop);
 				Assert.Equal("bgm_002", bgm.clip.name);

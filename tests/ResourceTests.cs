@@ -17,8 +17,7 @@ public class ResourceTests : IDisposable
 	readonly string dir = Path.Combine(Path.GetTempPath(), "restest-" + Guid.NewGuid().ToString("N"));
 	readonly string site, cache;
 	readonly HttpListener server = new HttpListener();
-	readonly List<string> asked = new List<string>();
-	string root;
+	readonly List<string> asked = new List<string>(), errors = new List<string>();
 
 	public ResourceTests()
 	{
@@ -29,6 +28,7 @@ public class ResourceTests : IDisposable
 		Directory.CreateDirectory(cache);
 		Application.persistentDataPath = cache;
 		new GameObject("c").AddComponent<CorutineInstance>();
+		Application.RegisterLogCallback((text, stack, type) => { if (type == LogType.Error) errors.Add(text); });
 	}
 
 	public void Dispose()
@@ -64,7 +64,7 @@ public class ResourceTests : IDisposable
 			}
 		});
 		ResourceLoader.DEFAULT_FTP_IP = host;
-		root = "http://" + host + "/monsters/";
+		string root = "http://" + host + "/monsters/";
 		File.WriteAllText(Path.Combine(site, "filehostlist.xml"), "<FileServerGroup><ServerList><FileHostInfo><RootPath>" + root
 			+ "</RootPath><Name>test</Name><Kind>GameFile</Kind></FileHostInfo></ServerList></FileServerGroup>");
 		foreach (EnumDataTables t in Tables)
@@ -79,17 +79,15 @@ public class ResourceTests : IDisposable
 		File.WriteAllText(Path.Combine(site, "update_info.xml"), "<UpdateFileInfoList><Datas>" + rows + "</Datas></UpdateFileInfoList>");
 	}
 
-	static ReadDataState State(EnumDataTables t) { return DataTableManager.Instance.GetFileState(t); }
-
-	// One start of the game's update: the public call, then Update each frame until every table is settled (bounded).
+	// One start of the game's update: the public call, then Update each frame (a download is done by the next frame).
 	// Returns the tables downloaded.
 	string[] RunUpdate()
 	{
 		lock (asked) asked.Clear();
-		foreach (EnumDataTables t in Tables) DataTableManager.Instance.SetFileState(t, ReadDataState.Unload);
+		errors.Clear();
 		var station = new ResourceStation();
 		station.DownloadUpdateInfo();
-		for (int i = 0; i < 300 && Tables.Any(t => State(t) == ReadDataState.Unload || State(t) == ReadDataState.Loading); i++)
+		for (int i = 0; i < 100; i++)
 		{
 			station.Update();
 			Engine.Frame(1 / 30f);
@@ -108,7 +106,7 @@ public class ResourceTests : IDisposable
 
 		// First run: every table downloaded, written beside update_info.xml, loaded.
 		Assert.Equal(Tables.Select(Name).OrderBy(n => n), RunUpdate());
-		Assert.All(Tables, t => Assert.Equal(ReadDataState.HaveLoad, State(t)));
+		Assert.Empty(errors);
 		Assert.Equal(7u, DataTableManager.GetNpcData(999).Hp);
 		Assert.Equal(File.ReadAllText(npcFile).Trim(), File.ReadAllText(Path.Combine(cache, "npc.json")).Trim());
 		Assert.Contains("<VersionNum>1</VersionNum>", File.ReadAllText(Path.Combine(cache, "update_info.xml")));
@@ -116,7 +114,7 @@ public class ResourceTests : IDisposable
 		// Unchanged list: nothing downloaded, all loaded from the cache.
 		File.WriteAllText(Path.Combine(cache, "npc.json"), "[{\"ID\":999,\"Hp\":8}]");
 		Assert.Empty(RunUpdate());
-		Assert.All(Tables, t => Assert.Equal(ReadDataState.HaveLoad, State(t)));
+		Assert.Empty(errors);
 		Assert.Equal(8u, DataTableManager.GetNpcData(999).Hp);
 
 		// A raised version: that table alone downloaded again, the new list kept.
@@ -125,15 +123,12 @@ public class ResourceTests : IDisposable
 		Assert.Equal(7u, DataTableManager.GetNpcData(999).Hp);
 		Assert.Contains("<VersionNum>2</VersionNum>", File.ReadAllText(Path.Combine(cache, "update_info.xml")));
 
-		// A file the server lacks: an HTTP 404 (as Unity's WWW words it) and its table marked as an error.
+		// A file the server lacks: its table's load error, the rows loaded before kept.
 		File.Delete(Path.Combine(site, "json", "stage.json"));
 		Versions(npc: 2, stage: 2);
 		Assert.Equal(new[] { "stage" }, RunUpdate());
-		Assert.Equal(ReadDataState.ReadError, State(EnumDataTables.StageData));
-		Assert.All(Tables.Where(t => t != EnumDataTables.StageData), t => Assert.Equal(ReadDataState.HaveLoad, State(t)));
-		var www = new WWW(root + "json/stage.json");
-		Engine.Frame(1 / 30f);
-		Assert.Contains("404", www.error);
+		Assert.Equal(new[] { "LoadTableError StageData : NotFound" }, errors);
+		Assert.NotNull(DataTableManager.GetStageData(1));
 	}
 
 	class Receiver : IResourceReceiver
