@@ -26,23 +26,8 @@ public static partial class HostGame
 		Engine.Reset();
 		if (saveDir != null) Application.persistentDataPath = saveDir;
 		UICamera.isOverUI = false;
-		// The game's statics that outlive a scene start as a new process has them.
-		BuffManager.AtkRate = BuffManager.MoneyRate = BuffManager.ExpRate = 1f;
-		foreach (string f in new[] { "m_StoreController", "m_StoreExtensionProvider" })
-			typeof(IapManager).GetField(f, BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
 		Register();
 		Engine.LoadScene("Start");
-	}
-
-	// Waits for the login screen, clicks to start and clicks the first-time dialogue through.
-	public static string Login()
-	{
-		StringBuilder sb = new StringBuilder(Run("wait 1.2"));
-		sb.Append(Run("click UI Root/UI_Login/ClickToStart"));
-		sb.Append(Run("wait 0.5"));
-		for (int i = 0; i < 200 && Active("UI Root/UI_Dialog"); i++) sb.Append(Run("click UI Root/UI_Dialog"));
-		sb.Append(Run("wait 2"));
-		return sb.ToString();
 	}
 
 	// A path runs from a root object; "Name#2" is the second of same-named siblings.
