@@ -88,7 +88,10 @@ public static partial class HostGame
 		Fade(flc, 1, 0, 0.5f, 1.5f);
 		Label(flc.transform, "Text");
 
-		Add<Animator>(Sprite(t, "SkillAni2", "skill", 0, 0, false).gameObject);
+		// The skill animation hides itself when it has played.
+		GameObject sk = Sprite(t, "SkillAni2", "skill", 0, 0, false).gameObject;
+		Add<Animator>(sk);
+		Add<DestroySelf>(sk).timeout = 1f;
 		Sprite(t, "LoadingFlower", "loading", 0, 0, false);
 
 		GameObject nm = Sprite(t, "NewMap", "newmap", 0, 0, false).gameObject;

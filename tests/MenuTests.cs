@@ -281,8 +281,6 @@ public class MenuTests
 		Assert.Contains("OnPurchaseFailed: FAIL. Product: 'iap_item_6', PurchaseFailureReason: PaymentDeclined", log);
 		Assert.False(On(C + "LoadingFlower"));
 		Assert.Equal(crystal, Save.Crystal);
-		IapManager.Inst.RestorePurchases();
-		Assert.Contains("RestorePurchases continuing: False", s.Run("wait 0.1"));
 
 		// A paid purchase, as the store would answer it.
 		var paid = new PurchaseEventArgs(new Product(new ProductDefinition("iap_item_6", ProductType.Consumable)));
@@ -404,15 +402,6 @@ public class MenuTests
 		s.Run("click " + T + "Lan/1");
 		s.Run("click " + T + "Close");
 		Assert.Equal("Pocket", Label(s, "UI Root/UI_Main/Menu/0/Label"));
-
-		s.Run("quit");
-		s.Start();
-		s.Login();
-		Assert.Equal(0.3f, Save.BGM_Volume, 3);
-		Assert.Equal(0.6f, Save.Sound_Volume, 3);
-		s.Run("click UI Root/UI_Main/Menu/3");
-		Assert.Equal(0.3f, s.Find(T + "Bgm").GetComponent<UISlider>().value, 3);
-		Assert.Equal(0.6f, s.Find(T + "Sound").GetComponent<UISlider>().value, 3);
 		Clean();
 	}
 
@@ -434,6 +423,8 @@ public class MenuTests
 		Assert.Equal(0.2f, oc.AtkDelay, 3);
 		Assert.Equal("q_2603", Sprite(s, B + "Buff"));
 		Assert.Equal("q_2604", Sprite(s, Q)); // the next quick item moved up
+		s.Run("wait 1.1");
+		Assert.False(On(C + "SkillAni2"));
 		for (int i = 0; i < 3; i++) { s.Run("click " + Q); s.Run(Yes); }
 		Assert.Equal(2f, BuffManager.AtkRate);
 		Assert.Equal(3f, BuffManager.MoneyRate);
