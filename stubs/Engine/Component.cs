@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine (UnityEngine.Component, Behaviour), written for this project; not Unity's code.
-using System;
 
 namespace UnityEngine
 {
