@@ -68,8 +68,9 @@ public class CorutineInstance : MonoBehaviour {
 
     private void Awake()
     {
-        // Later instances do not replace Inst, yet each is still kept across scene loads.
+        // Later instances do not replace Inst and are destroyed, so one is kept across scene loads.
         if (Inst == null) Inst = this;
+        else { Destroy(gameObject); return; }
 
         DontDestroyOnLoad(gameObject);
     }

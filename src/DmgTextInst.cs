@@ -26,7 +26,7 @@ public class DmgTextInst : MonoBehaviour {
 		
 		if(IsActive && Timer > 2f)
 		{
-			gameObject.SetActive(false);
+			_obj.SetActive(false);
 		}
 	}
 	

@@ -12,9 +12,8 @@ public class FPSDisplay : MonoBehaviour {
 
     void Start() {
         if (TFR) Application.targetFrameRate = 60;
-        // Destroy(this) removes only this component and takes effect after the frame, so the rest
-        // of Start still runs.
-        if (UnUse) Destroy(this);
+        // Destroy(this) removes only this component and takes effect after the frame.
+        if (UnUse) { Destroy(this); return; }
         Application.RegisterLogCallback(this.HandleLog);
         style.alignment = TextAnchor.UpperLeft;
         // Font is 2% of screen height: 1080 gives 21.

@@ -144,6 +144,14 @@ public class ItemManager : MonoBehaviour
 				
 			}
 		}
+		int usable = 0;
+		foreach(int u in cact)
+			usable += GameMain.Inst.ItemPack[u].Iab.Amount;
+		if(usable < Amount)
+		{
+			Debug.Log("道具數量不足, ID "+ID +"   數量 "+Amount);
+			return;
+		}
 		int xxaa = Amount;
 		for( int i = 0 ; i < cact.Count ; i ++)
 		{

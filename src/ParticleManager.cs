@@ -38,7 +38,8 @@ public class ParticleManager : MonoBehaviour {
 			Vector3 pos=UICamera.currentCamera.WorldToScreenPoint(UIPos);
 			pos= ParCam.ScreenToWorldPoint(pos);
 			pos.z=0;
-			par.transform.position=pos;
+			if(par)
+				par.transform.position=pos;
 			return par;
 		}
 	}
@@ -68,7 +69,7 @@ public class ParticleManager : MonoBehaviour {
 			pool.TryGetValue(parID,out prefab);
 		}else{
 			prefab=(GameObject)Resources.Load("MyParticles/"+folder.name);
-			pool.Add(parID,prefab);
+			pool[parID]=prefab;
 		}
 		if(prefab!=null){
 			GameObject nobj= (GameObject)Instantiate(prefab);

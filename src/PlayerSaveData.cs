@@ -43,7 +43,7 @@ public class PlayerSaveData {
 	public void AddMoney(int value){
 		int remain=int.MaxValue-Money;
 		if(value>remain){
-			Money=0;
+			Money=int.MaxValue;
 			Debug.LogWarning("over flow");
 		}else{
 			Money+=value;
@@ -80,7 +80,8 @@ public class PlayerSaveData {
 	}
 
 	public float GetExpProgress(){
-		return (1f/GetNextExp())*Exp;
+		int next=GetNextExp();
+		return next==0?1f:(1f/next)*Exp;
 	}
 	public string GetExpStr(){
 		return Exp+"/"+GetNextExp();

@@ -442,6 +442,11 @@ public class ResourceLoader
 
 		WWW com = new WWW(path);
 		yield return com;
+		if (!string.IsNullOrEmpty(com.error))
+		{
+			CommonFunction.DebugError("FTP伺服器清單下載失敗 : " + com.error);
+			yield break;
+		}
 		serverReceivedText = com.text;
 		com.Dispose();
 		com = null;
@@ -459,6 +464,11 @@ public class ResourceLoader
 		
 		WWW com2 = new WWW(update_info_path);
 		yield return com2;
+		if (!string.IsNullOrEmpty(com2.error))
+		{
+			CommonFunction.DebugError("資料表清單下載失敗 : " + com2.error);
+			yield break;
+		}
 		updateInfoReceivedText = com2.text;
 		com2.Dispose();
 		com2 = null;
@@ -493,6 +503,7 @@ public class ResourceLoader
         {		
             fileReader = new System.IO.StreamReader(fileName);
             string fileContents = fileReader.ReadToEnd();
+            fileReader.Close();
             
     		UpdateFileInfoList localUpdateInfoList = DataUtility.DeserializeObject<UpdateFileInfoList>(fileContents);
 		       
@@ -521,6 +532,7 @@ public class ResourceLoader
                             sr = new System.IO.StreamReader(dataPath);
 
                             string datacontent = sr.ReadToEnd();
+                            sr.Close();
                             DataTableManager.Instance.LoadIntoTable(EnumClassValue.GetEnumDataTables(UpdateInfoList.Datas[i].FileName), datacontent);
                         }
                         else
@@ -536,7 +548,6 @@ public class ResourceLoader
             if (DataList.Count>0)
             {
                 CommonFunction.DebugMsg("偵測到更新  寫入update_info.xml ");
-                fileReader.Close();
                 System.IO.StreamWriter sw = null;
 
                 sw = System.IO.File.CreateText(fileName);
@@ -1151,6 +1162,12 @@ internal class ResourceProviderDispatcher
                     minorlist.Add(_fileServerGroup.ServerList[i]);
                 }
             }
+        }
+
+        if (minorlist.Count == 0)
+        {
+            CommonFunction.DebugMsg("ResourceProviderDispatcher no GameFile host");
+            return;
         }
 
         int ran = UnityEngine.Random.Range(0, minorlist.Count);

@@ -60,7 +60,7 @@ public class ShellInst : MonoBehaviour {
 			atk=Mathf.Max(1,(int)((atk-npcData.Def)*BuffManager.AtkRate));
 			Hp-=atk;
 			Hp=Mathf.Max(0,Hp);
-			GameMain.saveData.Money+=Mathf.RoundToInt(1*BuffManager.MoneyRate);
+			GameMain.saveData.AddMoney(Mathf.RoundToInt(1*BuffManager.MoneyRate));
 
 			UI_Main.Inst.UpdateStatus();
 			DamageUIPool.Inst.ShowDamageText(transform.position,atk);
@@ -109,6 +109,8 @@ public class ShellInst : MonoBehaviour {
 				ItemUnit iu=ItemManager.CreateItem(sData.Reward,sData.RewardAmount);
 				ItemManager.AddItem(iu);
 				UI_Common.Inst.ShowGetItemHint(iu,ShowMap);
+			}else{
+				ShowMap();
 			}
 
 		}

@@ -112,7 +112,7 @@ public class UI_Main : MonoBehaviour {
 		int buttonIndex = -1;
 		for(int i = 0; i < lists.Count; ++i) {
 			bagainArea += lists[i].StageRate;
-			if(bagainArea >= rand) {
+			if(bagainArea > rand) {
 				buttonIndex = i;
 				break;
 			}

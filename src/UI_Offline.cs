@@ -96,7 +96,7 @@ public class UI_Offline : MonoBehaviour
         if (MonsterMsg == string.Empty)
             MonsterMsg = " " + DataTableManager.GetTableString(10037);
 
-        if (GetItemMsg == string.Empty)
+        if (CacheGetItem.Count == 0)
             GetItemMsg = " " + DataTableManager.GetTableString(10038);
 
         _content.text = DataTableManager.GetTableString(10033) + "\n" + MonsterMsg + "\n" + DataTableManager.GetTableString(10034) + "\n" + GetItemMsg;

@@ -138,6 +138,9 @@ public class HostTests
 		Shell.Hp = 1000000;
 		s.Run("tap 40");
 		Assert.Equal(Str(14001), Label(s, "UI Root/UI_Main/littlemsg")); // the shell's hit line, on 15% of hits
+		Save.Money = int.MaxValue - 1;
+		s.Run("tap 3");
+		Assert.Equal(int.MaxValue, Save.Money); // kept at the most, not reset
 		Clean();
 	}
 

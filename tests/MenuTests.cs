@@ -443,6 +443,10 @@ public class MenuTests
 		Assert.Equal(1f, BuffManager.MoneyRate);
 		Assert.Equal(1f, BuffManager.ExpRate);
 		Assert.DoesNotContain("/Time: ", s.Run("show " + B));
+		Add(2603, 99).Iab.Fav = true;
+		Add(2603, 1);
+		ItemManager.UseItemTotaly(2603, 5, true); // more than the stacks not kept as favourite: none used
+		Assert.Equal(100, Count(2603));
 		Clean();
 	}
 

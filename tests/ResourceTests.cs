@@ -81,7 +81,7 @@ public class ResourceTests : IDisposable
 
 	// One start of the game's update: the public call, then Update each frame (a download is done by the next frame).
 	// Returns the tables downloaded.
-	string[] RunUpdate()
+	string[] RunUpdate(bool listed = true)
 	{
 		lock (asked) asked.Clear();
 		errors.Clear();
@@ -92,7 +92,7 @@ public class ResourceTests : IDisposable
 			station.Update();
 			Engine.Frame(1 / 30f);
 		}
-		Assert.True(station.IsFTPListLoaded);
+		Assert.Equal(listed, station.IsFTPListLoaded);
 		lock (asked) return asked.Where(p => p.Contains("/json/")).Select(Path.GetFileNameWithoutExtension).OrderBy(n => n).ToArray();
 	}
 
@@ -129,6 +129,15 @@ public class ResourceTests : IDisposable
 		Assert.Equal(new[] { "stage" }, RunUpdate());
 		Assert.Equal(new[] { "LoadTableError StageData : NotFound" }, errors);
 		Assert.NotNull(DataTableManager.GetStageData(1));
+
+		// A list missing on the server: its error, nothing downloaded, and no server list taken as loaded.
+		File.Delete(Path.Combine(site, "update_info.xml"));
+		Assert.Empty(RunUpdate());
+		Assert.Equal(new[] { "資料表清單下載失敗 : 404 Not Found" }, errors);
+		File.Delete(Path.Combine(site, "filehostlist.xml"));
+		Assert.Empty(RunUpdate(listed: false));
+		Assert.Equal(new[] { "FTP伺服器清單下載失敗 : 404 Not Found" }, errors);
+		Assert.Empty(Engine.Exceptions);
 	}
 
 	class Receiver : IResourceReceiver
