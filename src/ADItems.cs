@@ -4,7 +4,7 @@ using UnityEngine;
 public class ADItems : MonoBehaviour {
 	private int ran;
 	private int counter;
-	private bool IsSHow;
+	private bool IsShow;
 	ItemData ranItem;
 	ushort ranAmount;
 	private ushort[] reward = {2603,2604,2605,2606,2607,2608,2601,2602};
@@ -23,7 +23,7 @@ public class ADItems : MonoBehaviour {
 
 	public void Check(){
 		// Counting pauses while the offer is showing.
-		if(!IsSHow){
+		if(!IsShow){
 			counter++;
 			// An offer appears only after ran calls: 100 to 999 at start, then 200 to 599 after
 			// each close.
@@ -39,7 +39,7 @@ public class ADItems : MonoBehaviour {
 
 	public void Show(){
 		ADManager.Inst.CheckRewardIsReady();
-		IsSHow = true;
+		IsShow = true;
 		MonoBehaviourUtil.SetActive(this,true);
 
 		int ranIndex = Random.Range(0,reward.Length);
@@ -66,7 +66,7 @@ public class ADItems : MonoBehaviour {
 
 	void UnConfirm(){
 		MonoBehaviourUtil.SetActive(this,false);
-		IsSHow = false;
+		IsShow = false;
 		ran = Random.Range(200,600);
 		counter = 0;
 	}

@@ -7,7 +7,7 @@ public class IllaItems : MonoBehaviour {
 	public ushort Id;
 	
 	//type 0 shell type 1 item
-	int k;
+	int kind;
 	
 	public GameObject _hyper;
 	
@@ -25,7 +25,7 @@ public class IllaItems : MonoBehaviour {
 		
 		SetActive(true);
 		
-		k = 0;
+		kind = 0;
 		
 		Destroy(_hyper);
 	}
@@ -39,14 +39,14 @@ public class IllaItems : MonoBehaviour {
 		
 		SetActive(true);
 		
-		k = 1;
+		kind = 1;
 		
 		_hyper.SetActive(false);
 	}
 	
 	public bool CheckIllasRecord()
 	{
-		if(k == 0)
+		if(kind == 0)
 		{
 			if(GameMain.Inst.Illa_Shells.ContainsKey(Id))
 			{

@@ -41,10 +41,10 @@ public class ItemManager : MonoBehaviour
 		{
 			if(iu.CombineAble(IU))
 			{
-				ushort remind = iu.Combine(IU.Amount);
-				if(remind != 0)
+				ushort remain = iu.Combine(IU.Amount);
+				if(remain != 0)
 				{
-					IU.Iab.Amount = remind;
+					IU.Iab.Amount = remain;
 					GameMain.Inst.ItemPack.Add(IU.Uid,IU);
 				}
 				return true;
@@ -127,7 +127,7 @@ public class ItemManager : MonoBehaviour
 		}
 		
 
-		List<int> cact = new List<int>();
+		List<int> uids = new List<int>();
 		foreach(ItemUnit iu in GameMain.Inst.ItemPack.Values)
 		{
 			if(iu.Id == ID)
@@ -135,36 +135,36 @@ public class ItemManager : MonoBehaviour
 				if(check)
 				{
 					if(!iu.Iab.Fav && !iu.CheckIsEquiped())
-						cact.Add(iu.Uid);
+						uids.Add(iu.Uid);
 				}
 				else
 				{
-					cact.Add(iu.Uid);
+					uids.Add(iu.Uid);
 				}
 				
 			}
 		}
 		int usable = 0;
-		foreach(int u in cact)
+		foreach(int u in uids)
 			usable += GameMain.Inst.ItemPack[u].Iab.Amount;
 		if(usable < Amount)
 		{
 			Debug.Log("道具數量不足, ID "+ID +"   數量 "+Amount);
 			return;
 		}
-		int xxaa = Amount;
-		for( int i = 0 ; i < cact.Count ; i ++)
+		int remaining = Amount;
+		for( int i = 0 ; i < uids.Count ; i ++)
 		{
 
 			
-			if(xxaa >= GameMain.Inst.ItemPack[cact[i]].Iab.Amount)
+			if(remaining >= GameMain.Inst.ItemPack[uids[i]].Iab.Amount)
 			{
-				xxaa -= GameMain.Inst.ItemPack[cact[i]].Iab.Amount;
-				ItemManager.UseItem(cact[i],GameMain.Inst.ItemPack[cact[i]].Iab.Amount);
+				remaining -= GameMain.Inst.ItemPack[uids[i]].Iab.Amount;
+				ItemManager.UseItem(uids[i],GameMain.Inst.ItemPack[uids[i]].Iab.Amount);
 			}
 			else
 			{
-				GameMain.Inst.ItemPack[cact[i]].Iab.Amount -= (ushort) xxaa;
+				GameMain.Inst.ItemPack[uids[i]].Iab.Amount -= (ushort) remaining;
 				break;
 			}
 		}

@@ -69,17 +69,17 @@ public class MapPanel : MonoBehaviour {
 	}
 	public  void ClickMap ( GameObject  bt)
 	{
-		int los = int.Parse(bt.name.Substring(bt.name.Length-1));
-		if(GameMain.saveData.MaxStage < los)
+		int stage = int.Parse(bt.name.Substring(bt.name.Length-1));
+		if(GameMain.saveData.MaxStage < stage)
 		{
 			UI_Common.Inst.ShowCommonHint("關卡未解鎖");
 		}
 		else
 		{
-			_you.position = _Areas[los-1].Find("Lock").position;
-			GameMain.saveData.CurrentStage = los;
-			print(DataTableManager.GetStageData((ushort)los).NameID);
-			UI_Common.Inst.ShowFloatHint("Go " +DataTableManager.GetTableString(DataTableManager.GetStageData((ushort)los).NameID));
+			_you.position = _Areas[stage-1].Find("Lock").position;
+			GameMain.saveData.CurrentStage = stage;
+			print(DataTableManager.GetStageData((ushort)stage).NameID);
+			UI_Common.Inst.ShowFloatHint("Go " +DataTableManager.GetTableString(DataTableManager.GetStageData((ushort)stage).NameID));
 		}
 		ParseConficionStr();
 	}

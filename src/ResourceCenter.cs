@@ -245,9 +245,9 @@ public class ResourceDeliver
 	public virtual void DeliverRecource (object Resource)
 	{
 		if (Resource != null) {
-			foreach (ReceiverTagPair temp_tanker in receivers) {
-				if (!temp_tanker.Receiver.Equals (null)) {
-					temp_tanker.Receiver.ReceiverResource (ResourceName, temp_tanker.Tag, Resource);
+			foreach (ReceiverTagPair temp_pair in receivers) {
+				if (!temp_pair.Receiver.Equals (null)) {
+					temp_pair.Receiver.ReceiverResource (ResourceName, temp_pair.Tag, Resource);
 				}
 			}
 		}

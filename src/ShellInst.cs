@@ -125,22 +125,22 @@ public class ShellInst : MonoBehaviour {
 	void CheckDrops(NpcData nData){
 		if(nData.ID==19){
 			System.Collections.Generic.List<EffectData> FX_items=DataTableManager.GetEffectGroup(151);
-			int rate2=CommonFunction.RandEffectIndex(FX_items);
-			ushort id=FX_items[rate2].ParmA;
+			int index=CommonFunction.RandEffectIndex(FX_items);
+			ushort id=FX_items[index].ParmA;
 			DropItemPool.Inst.ShowDropItem(DataTableManager.GetItemData(id));
 			ItemUnit iu=ItemManager.CreateItem(id,1);
 			ItemManager.AddItem(iu);
 		}else if(nData.ID==20){
 			System.Collections.Generic.List<EffectData> FX_items=DataTableManager.GetEffectGroup(152);
-			int rate2=CommonFunction.RandEffectIndex(FX_items);
-			ushort id=FX_items[rate2].ParmA;
+			int index=CommonFunction.RandEffectIndex(FX_items);
+			ushort id=FX_items[index].ParmA;
 			DropItemPool.Inst.ShowDropItem(DataTableManager.GetItemData(id));
 			ItemUnit iu=ItemManager.CreateItem(id,1);
 			ItemManager.AddItem(iu);
 		}else if(nData.ID==35){
 			System.Collections.Generic.List<EffectData> FX_items=DataTableManager.GetEffectGroup(153);
-			int rate2=CommonFunction.RandEffectIndex(FX_items);
-			ushort id=FX_items[rate2].ParmA;
+			int index=CommonFunction.RandEffectIndex(FX_items);
+			ushort id=FX_items[index].ParmA;
 			DropItemPool.Inst.ShowDropItem(DataTableManager.GetItemData(id));
 			ItemUnit iu=ItemManager.CreateItem(id,1);
 			ItemManager.AddItem(iu);

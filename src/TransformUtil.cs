@@ -9,7 +9,7 @@ public static  class TransformUtil {
 	/// </summary>
 	/// <param name="t"></param>
 	/// <param name="pos"></param>
-	public static void SetLocalPositionX (this Transform t, Vector3 pos){
+	public static void SetLocalPosition (this Transform t, Vector3 pos){
 		t.localPosition=pos;
 	}
 	/// <summary>

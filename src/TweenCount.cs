@@ -104,9 +104,9 @@ public class TweenCount : UITweener
             isFinish = isFinished;
             // Dequeues the next target before notifying, so handlers already see the new score.
             Reset();
-            OnCompleteHandler temp2 = OnCompleteEvent;
-            if (temp2 != null)
-                temp2();
+            OnCompleteHandler handler = OnCompleteEvent;
+            if (handler != null)
+                handler();
         }
 
     }

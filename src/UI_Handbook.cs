@@ -66,13 +66,13 @@ public class UI_Handbook : MonoBehaviour {
         int get_all = (GameMain.Inst.Illa_Shells.Count + GameMain.Inst.Illa_Items.Count);
         transform.Find("Clloect").GetComponent<UILabel>().text = "Collect " + get_all + "/" + count;
         UI_Main.Inst.otterController.IsPause = true;
-		float pi = Mathf.Min(1f, (1.0f / count) * get_all);
+		float rate = Mathf.Min(1f, (1.0f / count) * get_all);
 
 		_t1.text = DataTableManager.GetTableString(10062) + "(" + GameMain.Inst.Illa_Shells.Count + "/" + items_monster.Count + ")";
 		_t2.text = DataTableManager.GetTableString(10058) + "(" + get_sto + "/" + items_stone.Count + ")";
 		_t3.text = DataTableManager.GetTableString(10059) + "(" + get_hea + "/" + items_head.Count + ")";
 		_t4.text = DataTableManager.GetTableString(10060) + "(" + get_mid + "/" + items_mid.Count + ")";
-		_title.text = DataTableManager.GetTableString(10064) + ("[FFFF00](" + (pi * 100).ToString("0.00") + "%)");
+		_title.text = DataTableManager.GetTableString(10064) + ("[FFFF00](" + (rate * 100).ToString("0.00") + "%)");
 	}
 
 	public void InitIllas() {

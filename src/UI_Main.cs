@@ -108,16 +108,16 @@ public class UI_Main : MonoBehaviour {
 		}
 		int rand = Random.Range(0, rangeSum);
 
-		int bagainArea = 0;
-		int buttonIndex = -1;
+		int rangeEnd = 0;
+		int index = -1;
 		for(int i = 0; i < lists.Count; ++i) {
-			bagainArea += lists[i].StageRate;
-			if(bagainArea > rand) {
-				buttonIndex = i;
+			rangeEnd += lists[i].StageRate;
+			if(rangeEnd > rand) {
+				index = i;
 				break;
 			}
 		}
-		return buttonIndex;
+		return index;
 	}
 
 	public void AsighNewShell() {

@@ -138,10 +138,10 @@ public class UI_Quest : MonoBehaviour
 
     public void OnclickPanel()
     {
-        float num = GameMain.GetUICamClickPos().y;
+        float y = GameMain.GetUICamClickPos().y;
         for (int n = 0; n < _items.Count; n++)
         {
-            if (_items[n].IsInRange(num))
+            if (_items[n].IsInRange(y))
             {
                 print(_items[n]._dis.text);
                 TransformUtil.PlayerTweenScale(_items[n].transform);
