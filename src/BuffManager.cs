@@ -90,7 +90,7 @@ public class BuffManager : MonoBehaviour {
 	
 	public void OnBuff(EffectData e)
 	{
-		switch((eEffectKind)e.Kind)
+		switch(e.Kind)
 		{
 			//攻速
 			case eEffectKind.AtkInterval:
@@ -116,7 +116,7 @@ public class BuffManager : MonoBehaviour {
 	
 	public void EndBuff(EffectData e)
 	{
-		switch((eEffectKind)e.Kind)
+		switch(e.Kind)
 		{
 			case eEffectKind.AtkInterval:
 					UI_Main.Inst.otterController.AtkDelay = 999;

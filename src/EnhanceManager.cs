@@ -63,7 +63,7 @@ public class EnhanceManager : MonoBehaviour {
 		
 		if(cacheUnit.Enhance >= 10)
 		{
-			UI_Common.Inst.ShowCommonHint((ushort)10027);
+			UI_Common.Inst.ShowCommonHint(10027);
 		}
 		else
 		{
@@ -85,7 +85,7 @@ public class EnhanceManager : MonoBehaviour {
 		}
 		else
 		{
-			UI_Common.Inst.ShowCommonHint((ushort)2022);
+			UI_Common.Inst.ShowCommonHint(2022);
 		}
 	}
 	
@@ -99,7 +99,7 @@ public class EnhanceManager : MonoBehaviour {
 		
 		if(cacheUnit.Enhance >= 10)
 		{
-			UI_Common.Inst.ShowCommonHint((ushort)10027);
+			UI_Common.Inst.ShowCommonHint(10027);
 		}
 		else
 		{
@@ -107,7 +107,7 @@ public class EnhanceManager : MonoBehaviour {
 			
 			if(GameMain.saveData.Money < needCost)
 			{
-				UI_Common.Inst.ShowCommonHint((ushort)10002);
+				UI_Common.Inst.ShowCommonHint(10002);
 			}
 			else
 			{
@@ -140,13 +140,13 @@ public class EnhanceManager : MonoBehaviour {
 		
 		if(cacheUnit.Enhance >= 10)
 		{
-			UI_Common.Inst.ShowCommonHint((ushort)10027);
+			UI_Common.Inst.ShowCommonHint(10027);
 		}
 		else
 		{
 			if(GameMain.saveData.Crystal < 1)
 			{
-				UI_Common.Inst.ShowCommonHint((ushort)10002);
+				UI_Common.Inst.ShowCommonHint(10002);
 			}
 			else
 			{
@@ -176,7 +176,7 @@ public class EnhanceManager : MonoBehaviour {
 			cacheUnit.Iab.En ++;
 			
 			//[ok]
-			UI_Common.Inst.ShowFloatHint((ushort)10028);
+			UI_Common.Inst.ShowFloatHint(10028);
 			
 			SoundManager.Inst.PlaySound("new");
 			
@@ -190,7 +190,7 @@ public class EnhanceManager : MonoBehaviour {
 		else
 		{
 			//[ng]
-			UI_Common.Inst.ShowFloatHint((ushort)10029);
+			UI_Common.Inst.ShowFloatHint(10029);
 			cacheUnit.Iab.En --;
 		}
 		

@@ -181,12 +181,9 @@ public class IapManager: MonoBehaviour,IStoreListener
 			MarketData mkd = IAPList[cacheProduct_id];
 			ItemUnit iu = ItemManager.CreateItem(mkd.Item,mkd.Amount);
 			ItemManager.AddItem(iu);
-			ItemUnit iu2 = ItemManager.CreateItem(1014,1);
-			ItemManager.AddItem(iu2);
-			ItemUnit iu3 = ItemManager.CreateItem(2020,1);
-			ItemManager.AddItem(iu3);
-			ItemUnit iu4 = ItemManager.CreateItem(18,1);
-			ItemManager.AddItem(iu4);
+			ItemManager.AddItem(ItemManager.CreateItem(1014,1));
+			ItemManager.AddItem(ItemManager.CreateItem(2020,1));
+			ItemManager.AddItem(ItemManager.CreateItem(18,1));
 			UI_Common.Inst.ShowGetItemHint(iu,GetSpecial_1);
 
 			UI_Shops.Inst.UpdateMoney();

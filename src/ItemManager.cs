@@ -164,7 +164,7 @@ public class ItemManager : MonoBehaviour
 			}
 			else
 			{
-				GameMain.Inst.ItemPack[uids[i]].Iab.Amount -= (ushort) remaining;
+				GameMain.Inst.ItemPack[uids[i]].Iab.Amount -= remaining;
 				break;
 			}
 		}

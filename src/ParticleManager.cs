@@ -14,7 +14,7 @@ public class ParticleManager : MonoBehaviour {
 	}
 
 	public Transform LoadParticle(ushort parID ){
-		if(parID==(ushort)0){
+		if(parID==0){
 			return null;
 		}else{
 			string FolderName="P"+parID.ToString("0000");
@@ -31,7 +31,7 @@ public class ParticleManager : MonoBehaviour {
 	}
 
 	public Transform LoadParticle(ushort parID,Vector3 UIPos ){
-		if(parID==(ushort)0){
+		if(parID==0){
 			return null;
 		}else{
 			Transform par= LoadParticle(parID);

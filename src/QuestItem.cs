@@ -45,11 +45,11 @@ public class QuestItem : MonoBehaviour {
 	public void ClickItem(){
 		EffectValues ev=GameMain.Inst.GetQuestSaves(eData.ID);
 		if(!UI_Quest.CheckQuestFinished(eData)){
-			UI_Common.Inst.ShowFloatHint((ushort)10049);
+			UI_Common.Inst.ShowFloatHint(10049);
 			return;
 		}
 		if(ev.v2==1){
-			UI_Common.Inst.ShowFloatHint((ushort)10048);
+			UI_Common.Inst.ShowFloatHint(10048);
 		}else{
 			ev.v2=1;
 			ItemUnit iu=ItemManager.CreateItem((ushort)eData.ParmD,(ushort)eData.ParmE);

@@ -21,13 +21,13 @@ public class ShellInst : MonoBehaviour {
 		IsAlive=true;
 		sprite.spriteName=npcData.Ani_Normal;
 		shell_name=DataTableManager.GetTableString(npcData.NameID);
-		UI_Common.Inst.bossTimer.Show((float)eData.ParmC,ChallengeFaild);
+		UI_Common.Inst.bossTimer.Show(eData.ParmC,ChallengeFaild);
 		transform.localScale=Vector3.one*5;
 	}
 
 	void ChallengeFaild(){
 		UI_Main.Inst.AsighNewShell();
-		UI_Common.Inst.ShowFloatHint((ushort)10075);
+		UI_Common.Inst.ShowFloatHint(10075);
 	}
 
 	bool isBoss;
@@ -81,14 +81,14 @@ public class ShellInst : MonoBehaviour {
 
 			UI_Main.Inst.SetHpProgress(Hp,Hp_Max,shell_name);
 			if(!GameMain.Inst.CheckIllasMonsters(npcData.ID)){
-				UI_Common.Inst.ShowFloatHint((ushort)10055);
+				UI_Common.Inst.ShowFloatHint(10055);
 				SoundManager.Inst.PlaySound("new");
 			}
 			CheckDrops(npcData);
 			UI_Main.Inst.CheckQuestRed();
 			if(isBoss){
 				UI_Common.Inst.bossTimer.Stop();
-				UI_Common.Inst.ShowFloatHint((ushort)10074);
+				UI_Common.Inst.ShowFloatHint(10074);
 				EffectValues ev=GameMain.Inst.GetStageSaves((ushort)GameMain.saveData.MaxStage);
 				ev.v1=2;
 				GameMain.Inst.Save();
@@ -176,6 +176,6 @@ public class ShellInst : MonoBehaviour {
 
 	public int ComputeHp(uint hpRate)
 	{
-		return Mathf.RoundToInt(Mathf.Pow(10f,0.7f*GameMain.saveData.CurrentStage)*(float)hpRate);
+		return Mathf.RoundToInt(Mathf.Pow(10f,0.7f*GameMain.saveData.CurrentStage)*hpRate);
 	}
 }

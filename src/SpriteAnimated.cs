@@ -27,7 +27,7 @@ public class SpriteAnimated : MonoBehaviour
 			{
 				Timer = 0;
 				
-				CurIndex = (CurIndex >= MaxIndex - 1) ? ( 0 ) : ( CurIndex += 1 );
+				CurIndex = (CurIndex >= MaxIndex - 1) ? ( 0 ) : ( CurIndex + 1 );
 				
 				Sprite.spriteName = Sheets[CurIndex];
 			}

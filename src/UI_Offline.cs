@@ -51,7 +51,7 @@ public class UI_Offline : MonoBehaviour
         int BaseDmg = GameMain.Inst.ComputeDmg();
         NpcData nData = UI_Main.Inst.RandAShell();
         int BaseHp = ComputeHp(nData.Hp);
-        int perDmg = Mathf.Max(1, (int)(BaseDmg - nData.Def));
+        int perDmg = Mathf.Max(1, BaseDmg - nData.Def);
 
         int i;
         for (i = 0; i < AttackCount; i++)
@@ -63,7 +63,7 @@ public class UI_Offline : MonoBehaviour
                 RanItem(nData);
                 nData = UI_Main.Inst.RandAShell();
                 BaseHp = ComputeHp(nData.Hp);
-                perDmg = Mathf.Max(1, (int)(BaseDmg - nData.Def));
+                perDmg = Mathf.Max(1, BaseDmg - nData.Def);
             }
         }
 

@@ -69,7 +69,6 @@ public class UI_Pocket : MonoBehaviour
         TransformUtil.SetActive(_Hint, false);
         TransformUtil.SetActive(_Panel.Find("Sell"), false);
 
-        int size = GameMain.Inst.ItemPack.Count;
         _noitems.SetActive(GameMain.Inst.ItemPack.Count == 0);
         _table.gameObject.SetActive(GameMain.Inst.ItemPack.Count > 0);
         for (int n = 0; n < list_stone.Count; n++)
@@ -431,7 +430,7 @@ public class UI_Pocket : MonoBehaviour
             UI_Common.Inst.ShowFloatHint(10019);
             return;
         }
-        BatchSell.Inst.Show(DataTableManager.GetTableString(10022) + " " + cacheUnit.Name + "?", cacheUnit, new BatchSell.OnSellFinish(ConfirmSell));
+        BatchSell.Inst.Show(DataTableManager.GetTableString(10022) + " " + cacheUnit.Name + "?", cacheUnit, ConfirmSell);
     }
 
     void ConfirmSell()
@@ -447,7 +446,7 @@ public class UI_Pocket : MonoBehaviour
             int money = 0;
             for (int n = 0; n < _cacheSellItems.Count; n++)
             {
-                money += (int)((long)_cacheSellItems[n].iUnit.Price * _cacheSellItems[n].iUnit.Amount);
+                money += (int)(_cacheSellItems[n].iUnit.Price * _cacheSellItems[n].iUnit.Amount);
             }
 
             string msg = DataTableManager.GetTableString(10018);
@@ -461,7 +460,7 @@ public class UI_Pocket : MonoBehaviour
         int money = 0;
         for (int n = 0; n < _cacheSellItems.Count; n++)
         {
-            money += (int)((long)_cacheSellItems[n].iUnit.Price * _cacheSellItems[n].iUnit.Amount);
+            money += (int)(_cacheSellItems[n].iUnit.Price * _cacheSellItems[n].iUnit.Amount);
             ItemManager.UseItem(_cacheSellItems[n].iUnit.Uid, _cacheSellItems[n].iUnit.Amount);
         }
         UI_Common.Inst.ShowFloatHint("[FFFF00]" + DataTableManager.GetTableString(10005) + " $" + money.ToString("N0"));
