@@ -46,7 +46,7 @@ public class BuffManager : MonoBehaviour {
 			}
 		}
 		
-		BuffInst inst = GetActiveOne();
+		BuffInst inst = GetInactiveOne();
 		inst.Init(eData);
 		inst.SetPic(iData.Art2D);
 		
@@ -58,7 +58,7 @@ public class BuffManager : MonoBehaviour {
 		_Grid.Reposition();
 	}
 	
-	public BuffInst GetActiveOne()
+	public BuffInst GetInactiveOne()
 	{
 		for(int i = 0; i < _List.Count; ++i)
 		{
