@@ -120,13 +120,6 @@ public class ItemManager : MonoBehaviour
 	public static void UseItemTotaly(ushort ID , int Amount, bool check = false)
 	{
 
-		if(ItemManager.GetItemAmount(ID) < Amount)
-		{
-			Debug.Log("道具數量不足, ID "+ID +"   數量 "+Amount);
-			return;
-		}
-		
-
 		List<int> uids = new List<int>();
 		foreach(ItemUnit iu in GameMain.Inst.ItemPack.Values)
 		{
